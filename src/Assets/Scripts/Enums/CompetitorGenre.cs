@@ -1,0 +1,5 @@
+public enum CompetitorGenre
+{
+	Male,
+	Female
+}

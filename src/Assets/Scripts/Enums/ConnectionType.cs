@@ -1,0 +1,6 @@
+public enum ConnectionType
+{
+	Normal,
+	Backwards,
+	Careful
+}

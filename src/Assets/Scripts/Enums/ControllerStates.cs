@@ -1,0 +1,6 @@
+public enum ControllerStates
+{
+	None,
+	Accelerating,
+	Decelerating
+}

@@ -1,0 +1,5 @@
+public enum CylinderRigidBodyStates
+{
+	Standing,
+	Lying
+}

@@ -1,0 +1,5 @@
+public enum CylinderStates
+{
+	Inside,
+	Outside
+}

@@ -1,0 +1,8 @@
+public enum GameDifficultyType
+{
+	VeryEasy,
+	Easy,
+	Normal,
+	Hard,
+	VeryHard
+}

@@ -1,0 +1,5 @@
+public enum MatchMoveDirections
+{
+	Forward,
+	Backward
+}

@@ -1,0 +1,9 @@
+public enum ObstacleHighLevelStates
+{
+	Disabled,
+	Inside,
+	DoingObstacle,
+	FinishingObstacle,
+	Completed,
+	WrongExecution
+}

@@ -1,0 +1,12 @@
+public enum ObstacleTypes
+{
+	StartLine,
+	FinishLine,
+	Square180,
+	CircledCylinder,
+	EightFigure,
+	Square360,
+	Ramp,
+	ReverseGate,
+	ZigZag
+}

@@ -1,0 +1,5 @@
+public enum OneButtonControllerStates
+{
+	Running,
+	ChangingDirection
+}

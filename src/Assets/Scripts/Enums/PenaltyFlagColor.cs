@@ -1,0 +1,5 @@
+public enum PenaltyFlagColor
+{
+	Red,
+	White
+}

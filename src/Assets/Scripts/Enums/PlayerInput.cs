@@ -1,0 +1,6 @@
+public enum PlayerInput
+{
+	JoystickOrKeyboard,
+	Mouse,
+	OneButton
+}

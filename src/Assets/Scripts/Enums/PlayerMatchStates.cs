@@ -1,0 +1,9 @@
+public enum PlayerMatchStates
+{
+	Starting,
+	FalseStart,
+	OutsideObstacle,
+	InsideObstacle,
+	Disqualified,
+	Finished
+}

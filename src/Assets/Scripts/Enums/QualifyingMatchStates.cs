@@ -1,0 +1,8 @@
+public enum QualifyingMatchStates
+{
+	Introducing,
+	Starting,
+	FalseStart,
+	Running,
+	Finished
+}

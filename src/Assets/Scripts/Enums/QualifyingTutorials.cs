@@ -1,0 +1,5 @@
+public enum QualifyingTutorials
+{
+	Complete,
+	ZigZag
+}

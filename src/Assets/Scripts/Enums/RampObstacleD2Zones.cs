@@ -1,0 +1,6 @@
+public enum RampObstacleD2Zones
+{
+	Out,
+	StraightPart,
+	TurnPart
+}

@@ -1,0 +1,6 @@
+public enum RampObstaclesStates
+{
+	AscendingPart,
+	CentralPart,
+	DescendingPart
+}

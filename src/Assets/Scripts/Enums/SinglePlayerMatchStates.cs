@@ -1,0 +1,10 @@
+public enum SinglePlayerMatchStates
+{
+	Introducing,
+	Starting,
+	FalseStart,
+	RunningOutsideObstacle,
+	RunningInsideObstacle,
+	Disqualified,
+	Finished
+}

@@ -1,0 +1,5 @@
+public enum StartFinishObstacleType
+{
+	StartLine,
+	FinishLine
+}

@@ -1,0 +1,7 @@
+public enum TutorialMatchStates
+{
+	Intro,
+	Playing,
+	Paused,
+	Finished
+}

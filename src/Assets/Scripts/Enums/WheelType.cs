@@ -1,0 +1,7 @@
+public enum WheelType
+{
+	FrontLeft,
+	FrontRight,
+	RearLeft,
+	RearRight
+}

@@ -1,0 +1,5 @@
+public enum WheelchairTypes
+{
+	Electric,
+	Manual
+}

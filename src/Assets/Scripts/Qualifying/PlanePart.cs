@@ -1,0 +1,5 @@
+public enum PlanePart
+{
+	Positive,
+	Negative
+}

@@ -1,0 +1,5 @@
+public enum Rotation
+{
+	ClockWise,
+	AntiClockWise
+}

@@ -1,0 +1,5 @@
+public enum Turn
+{
+	Left,
+	Right
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct NavigationParams
+{
+	public GameManager.GameStates From;
+
+	public GameManager.GameStates To;
+}

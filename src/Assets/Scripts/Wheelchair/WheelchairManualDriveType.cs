@@ -1,0 +1,5 @@
+public enum WheelchairManualDriveType
+{
+	Hand,
+	Foot
+}

@@ -1,0 +1,8 @@
+public enum WheelchairMoveDirection
+{
+	Forward,
+	Backward,
+	TurningRight,
+	TurningLeft,
+	Stopped
+}

@@ -1,0 +1,5 @@
+public enum WheelchairRotationPivot
+{
+	RearPivot,
+	FrontPivot
+}

@@ -1,0 +1,158 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class TrajectoryPath : TrajectoryPatch {
+
+	public GameObject[] Patches;
+
+	public bool RepeatLoop;
+
+	[HideInInspector]
+	[SerializeField]
+	protected List<TrajectoryPatch> patches = new List<TrajectoryPatch>();
+	
+	protected Matrix4x4 interpolation = Matrix4x4.identity;
+
+	protected override void Start()
+	{
+		BuildTrajectory();
+	}
+
+	public bool IsInitialized
+	{
+		get { return patches.Count > 0; }
+	}
+
+	public Quaternion InitialRotation
+	{
+		get { return patches[0].InitialPoint.transform.rotation; }
+	}
+
+	public void BuildTrajectory()
+	{
+		if(Patches != null)
+		{
+			patches.Clear();
+			totalTime = 0;
+			TrajectoryPatch patch;
+			for(int i = 0; i < Patches.Length; i++)
+			{
+				patch = Patches[i].GetComponent<TrajectoryPatch>();				
+				if(patch != null)
+				{
+					patch.Calculate();
+					patches.Add(patch);
+				} else {
+					Debug.Log("Null or not initialized");
+				}
+			}
+			for(int i = 0; i < patches.Count; i++)
+			{
+				totalTime += patches[i].TotalTime;
+			}
+		} else {
+			Debug.Log("No patches");
+		}
+	}
+
+	public override bool Calculate ()
+	{
+		return true;
+	}
+
+	public override Matrix4x4 Interpolate (float time)
+	{
+		// row zero
+		Vector3 position;
+		Quaternion rotation = Interpolate(time, out position);
+		interpolation[0,0] = 1 - 2 * rotation.y * rotation.y - 2 * rotation.z * rotation.z;
+		interpolation[0,1] = 2 * rotation.x * rotation.y + 2 * rotation.z * rotation.w;
+		interpolation[0,2] = 2 * rotation.x * rotation.z - 2 * rotation.y * rotation.w;
+		interpolation[0,3] = position.x;
+		// row one
+		interpolation[1,0] = 2 * rotation.x * rotation.y - 2 * rotation.z * rotation.w;
+		interpolation[1,1] = 1 - 2 * rotation.x * rotation.x - 2 * rotation.z * rotation.z;
+		interpolation[1,2] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
+		interpolation[1,3] = position.y;
+		//row two
+		interpolation[2,0] = 2 * rotation.x * rotation.z + 2 * rotation.z * rotation.w;
+		interpolation[2,1] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
+		interpolation[2,2] = 1 - 2 * rotation.x * rotation.x + 2 * rotation.y * rotation.y;
+		interpolation[2,3] = position.z;
+		return interpolation;
+	}
+	
+	public override Quaternion Interpolate (float time, out Vector3 position)
+	{
+		Quaternion rotation = Quaternion.identity;
+		position = Vector3.zero;
+		
+		float localTime = 0;
+		int patchIndex = 0;
+		time = Mathf.Clamp(time, 0, totalTime);
+		if (time >= totalTime) 
+		{
+			if(!RepeatLoop)
+			{
+				patchIndex = patches.Count - 1;
+				localTime = patches[patchIndex].TotalTime;
+				// full trajectory
+				for(int i = 0; i < patchIndex; i++)
+				{
+					rotation = patches[i].Interpolate(patches[i].TotalTime, out position) * rotation;
+				}
+			} else {
+				time %= totalTime;
+				return Interpolate(time, out position);
+			}
+		} else {
+			// patch only
+			float offset = 0;
+			for(	int i = 0;
+					i < patches.Count; 
+					i++)
+			{
+				patchIndex = i;
+				if(time <= patches[i].TotalTime + offset)
+				{
+					localTime = time - offset;
+					break;
+				}
+				offset += patches[i].TotalTime;
+				rotation = patches[i].Interpolate(patches[i].TotalTime, out position) * rotation;
+			}
+		}
+		rotation = patches[patchIndex].Interpolate(localTime, out position) * rotation;
+		return rotation;
+	}
+
+	public int GetPatchIndex(float time)
+	{
+		if (time >= totalTime) 
+		{
+			if(!RepeatLoop)
+			{
+				return patches.Count - 1;
+			} else {
+				time %= totalTime;
+				return GetPatchIndex(time);
+			}
+		} else {
+			float offset = 0;
+			for(int i = 0; i < patches.Count; i++)
+			{
+				if(time <= patches[i].TotalTime + offset)
+				{
+					return i;
+				}
+				offset += patches[i].TotalTime;
+			}
+		}
+		return patches.Count - 1;
+	}
+
+	public TrajectoryPatch GetPatch(int index)
+	{
+		return patches[index];
+	}
+}
