@@ -168,7 +168,7 @@ public class SinglePlayerMatchControl : MatchControl
 
             case SinglePlayerMatchStates.RunningOutsideObstacle:
                 if (!correctMoveDirectionBetweenObstacles &&
-                    PlayerController.GetMoveDirectionRelative() == MoveDirections.Right)
+                    PlayerController.GetMoveDirectionRelative() == WheelchairMoveDirection.Forward)
                 {
                     correctMoveDirectionBetweenObstacles = true;
                 }

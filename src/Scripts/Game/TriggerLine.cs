@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public delegate void OnCollideEvent (System.Object sender, GameObject other);
 
 public class TriggerLine : MonoBehaviour
 {

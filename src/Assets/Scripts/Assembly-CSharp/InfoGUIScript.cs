@@ -256,7 +256,7 @@ public class InfoGUIScript : MonoBehaviour {
 				penalizationAccumulated += time;
 			}
 			
-			if(flagColor == PenaltyFlagColor.RedFlag){
+			if(flagColor == PenaltyFlagColor.Red){
 				flagRedImg.Visible = true;
 				flagWhiteImg.Visible = false;
 			}else{

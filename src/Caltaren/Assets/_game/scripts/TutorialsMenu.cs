@@ -12,7 +12,7 @@ public class TutorialsMenu : AbstractMenuClass
 		btTimingEventTutorial.MouseClick += new Bitverse.Unity.Gui.MouseClickEventHandler(this.btTimingEventTutorial_MouseClick);
 		btQualifyingEventTutorial.MouseClick += new Bitverse.Unity.Gui.MouseClickEventHandler(this.btQualifyingEventTutorial_MouseClick);
 		base.Start();
-		if ((GameManager.Instance.CurrentState == GameManager.GameStates.MainMenuIntro)
+		if ((GameManager.Instance.CurrentState == GameManager.GameStates.MainMenu)
 		    && (GameManager.Instance.Navigation.From == GameManager.GameStates.Tutorials)
 		    && (GameManager.Instance.SelectedTutorial == 0))
 		{

@@ -152,7 +152,7 @@ public class ReverseGateObstacle : BaseObstacleObject
 		// Player can enter only in ObstacleHighLevelStates.Inside state...
 		if(this.currentState == ObstacleHighLevelStates.Inside) {
 			// ReverseGateObstacles not need same sense MOVE FORWARD of players wheelchair ***						
-			if(PlayerController.GetMoveDirectionRelative() != WheelchairMoveDirection.Stop) {
+			if(PlayerController.GetMoveDirectionRelative() != WheelchairMoveDirection.Stopped) {
 				print ("Doing obstacle...");
 				// rear left + rear right wheels passed at enter green line!
 				rearLeftPassed = LinePlane.Evaluate(PlayerController.ControlledWheelchair.GetWheel(WheelType.RearLeft).transform.position)>=0.0f; 

@@ -1,7 +1,6 @@
 using Bitverse.Unity.Gui;
 using UnityEngine;
 using System;
-using Bitverse.Unity.Ngui;
 
 public class AudioMenu : AbstractMenuClass
 {

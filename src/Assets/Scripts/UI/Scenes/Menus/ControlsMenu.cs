@@ -1,8 +1,6 @@
 using Bitverse.Unity.Gui;
 using UnityEngine;
 using System;
-using Bitverse.Unity.Ngui;
-using Bitverse.Unity.Windows;
 
 public class ControlsMenu : AbstractMenuClass
 {

@@ -1,6 +1,5 @@
 using Bitverse.Unity.Gui;
 using UnityEngine;
-using Bitverse.Unity.Ngui;
 
 public class CreditsMenu : AbstractMenuClass
 {

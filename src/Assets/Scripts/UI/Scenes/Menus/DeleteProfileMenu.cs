@@ -1,7 +1,5 @@
 using Bitverse.Unity.Gui;
 using UnityEngine;
-using Bitverse.Unity.Ngui;
-using Bitverse.Unity.Windows;
 
 public class DeleteProfileMenu : AbstractMenuClass
 {

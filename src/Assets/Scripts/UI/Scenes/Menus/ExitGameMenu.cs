@@ -2,7 +2,6 @@ using Bitverse.Unity.Gui;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Bitverse.Unity.Ngui;
 
 public class ExitGameMenu : AbstractMenuClass
 {

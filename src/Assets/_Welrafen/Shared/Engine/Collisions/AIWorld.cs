@@ -113,7 +113,7 @@ public class AIWorld
 
     public bool IsMatchStarted()
     {
-        return matchControl.CurrentMatchState >= QualifyingMatchStates.InProgress;
+        return matchControl.CurrentMatchState >= QualifyingMatchStates.Running;
     }
     
     public bool IsMatchFinished()

@@ -1,0 +1,15 @@
+// The `state` command: the game state, the loaded scenes and what the match reports.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Report
+{
+	public static void Print()
+	{
+		GameManager gm = GameManager.Instance;
+		Console.WriteLine("state: " + gm.CurrentState + (gm.IsGamePaused ? " (paused)" : ""));
+		Console.WriteLine("scenes: " + string.Join(", ", Engine.GameObjects.Where(g => g.transform.parent == null).Select(g => g.name)));
+		Console.WriteLine("profile: " + gm.ConfigurationFile + ", language " + gm.CurrentLanguage);
+	}
+}

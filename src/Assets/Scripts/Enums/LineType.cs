@@ -1,6 +1,0 @@
-public enum LineType
-{
-	Straight,
-	TurnLeft,
-	TurnRight
-}

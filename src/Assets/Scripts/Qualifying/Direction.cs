@@ -1,7 +1,0 @@
-public enum Direction
-{
-	Up,
-	Down,
-	Left,
-	Right
-}

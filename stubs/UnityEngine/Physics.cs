@@ -1,0 +1,156 @@
+// Stand-in for the Unity engine (UnityEngine): plain physics. Colliders are boxes whose bounds follow
+// their transform; triggers meet colliders with a Rigidbody once a fixed step; rays hit the bounds.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		// The box in the object's own space.
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 e = size * 0.5f;
+				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				for (int i = 0; i < 8; i++)
+					b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+				return b;
+			}
+		}
+
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody r = t.GetComponent<Rigidbody>();
+					if (r) return r;
+				}
+				return null;
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 p)
+		{
+			Bounds b = bounds;
+			return Vector3.Max(b.min, Vector3.Min(b.max, p));
+		}
+	}
+
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+	}
+
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public bool useGravity = true;
+		public float drag, angularDrag = 0.05f, mass = 1f;
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public RigidbodyConstraints constraints;
+
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion q) { transform.rotation = q; }
+		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+		public void AddForce(Vector3 f) { velocity += f / mass * Time.fixedDeltaTime; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public float distance;
+		public Transform transform { get { return collider ? collider.transform : null; } }
+	}
+
+	public static class Physics
+	{
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		static IEnumerable<Collider> Colliders()
+		{
+			return Engine.GameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
+		{
+			Ray ray = new Ray(origin, direction);
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders())
+			{
+				float d;
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.IntersectRay(ray, out d) && d <= distance)
+					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(origin, direction, distance, -1); }
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
+		{
+			RaycastHit[] all = RaycastAll(origin, direction, distance, layerMask);
+			hit = all.FirstOrDefault();
+			return all.Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, -1); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, -1); }
+
+		// Moves the free bodies, then sends trigger enter, stay and exit for each trigger that meets a
+		// collider of which one side has a Rigidbody.
+		internal static void Simulate(float dt)
+		{
+			Collider[] all = Colliders().ToArray();
+			foreach (Rigidbody r in all.Select(c => c.attachedRigidbody).Where(r => r && !r.isKinematic).Distinct())
+			{
+				r.transform.position += r.velocity * dt;
+				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
+			}
+			Collider[] triggers = all.Where(c => c.isTrigger).ToArray();
+			Collider[] moving = all.Where(c => c.attachedRigidbody).ToArray();
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider t in triggers)
+			{
+				Bounds tb = t.bounds;
+				foreach (Collider o in t.attachedRigidbody ? all : moving)
+					if (o != t && (!o.isTrigger || string.CompareOrdinal(o.GetInstanceID().ToString(), t.GetInstanceID().ToString()) > 0 || !t.attachedRigidbody)
+						&& t.attachedRigidbody != o.attachedRigidbody && tb.Intersects(o.bounds))
+						now.Add(new KeyValuePair<Collider, Collider>(t, o));
+			}
+			foreach (KeyValuePair<Collider, Collider> p in now)
+				Notify(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach (KeyValuePair<Collider, Collider> p in touching.Where(p => !now.Contains(p)).ToArray())
+				if (p.Key && p.Value) Notify(p, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Notify(KeyValuePair<Collider, Collider> pair, string message)
+		{
+			Send(pair.Key, pair.Value, message);
+			Send(pair.Value, pair.Key, message);
+		}
+
+		static void Send(Collider self, Collider other, string message)
+		{
+			if (!self || !other) return;
+			GameObject go = self.gameObject;
+			Rigidbody r = self.attachedRigidbody;
+			go.SendMessage(message, other);
+			if (r && r.gameObject != go) r.gameObject.SendMessage(message, other);
+		}
+	}
+}
