@@ -112,7 +112,9 @@ public static class Program
 					text += " {" + string.Join(", ", list.Model.Select((m, i) => (list.SelectedItems.Contains(m) ? "*" : "") + list.ItemText(i))) + "}";
 				}
 				if (c is BitPicture && c.Content.image != null) text += " (" + c.Content.image.name + ")";
-				Console.WriteLine("  " + c.name + (c.Enabled ? "" : " (disabled)") + ": " + text);
+				string path = c.name;
+				for (Transform t = c.transform.parent; t != win.transform; t = t.parent) path = t.name + "/" + path;
+				Console.WriteLine("  " + path + (c.Enabled ? "" : " (disabled)") + ": " + text);
 			}
 		}
 	}

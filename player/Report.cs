@@ -5,11 +5,15 @@ using UnityEngine;
 
 public static class Report
 {
+	// What the loaded match reports; each match scene's builder sets it.
+	public static Action Match;
+
 	public static void Print()
 	{
 		GameManager gm = GameManager.Instance;
 		Console.WriteLine("state: " + gm.CurrentState + (gm.IsGamePaused ? " (paused)" : ""));
 		Console.WriteLine("scenes: " + string.Join(", ", Engine.GameObjects.Where(g => g.transform.parent == null).Select(g => g.name)));
 		Console.WriteLine("profile: " + gm.ConfigurationFile + ", language " + gm.CurrentLanguage);
+		if (Match != null) Match();
 	}
 }

@@ -29,8 +29,16 @@ public sealed class PlayerRun : IDisposable
 		}
 	}
 
+	// Points the game's storage in this process (for tests that call the game's classes) at the folder.
+	public PlayerRun InProcess()
+	{
+		Environment.SetEnvironmentVariable("SLALOM_DATA_DIR", DataDir);
+		return this;
+	}
+
 	public void Dispose()
 	{
+		Environment.SetEnvironmentVariable("SLALOM_DATA_DIR", null);
 		if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
 	}
 }

@@ -142,10 +142,33 @@ namespace UnityEngine
 				foreach (Type t in req.Types)
 					if (GetComponent(t) == null) AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Serialized(c, 0);
 			c.owner = this;
 			c.name = name;
 			components.Add(c);
 			return c;
+		}
+
+		// As Unity's serialisation leaves them: serialised strings, arrays and lists are never null, and
+		// fields of [Serializable] classes hold an instance.
+		internal static void Serialized(object o, int depth)
+		{
+			if (depth > 5) return;
+			for (Type t = o.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object v = Activator.CreateInstance(ft);
+						Serialized(v, depth + 1);
+						f.SetValue(o, v);
+					}
+				}
 		}
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }

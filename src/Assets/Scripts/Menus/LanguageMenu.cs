@@ -44,6 +44,7 @@ public class LanguageMenu : AbstractMenuClass
 			GameManager.Instance.GameConfiguration.Language = SystemLanguage.Spanish;
 		else
 			GameManager.Instance.GameConfiguration.Language = SystemLanguage.English;
+		BackupLanguage = GameManager.Instance.GameConfiguration.Language;
 		
 		GameManager.Instance.SaveGameConfiguration();
 	}

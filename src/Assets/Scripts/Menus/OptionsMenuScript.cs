@@ -66,6 +66,7 @@ public class OptionsMenuScript : AbstractMenuClass
 	
 	public override void ActivateWindow()
 	{
+		gameConf = GameManager.Instance.GameConfiguration;
 		sliderGameSpeed.Value = gameConf.GameSpeed;
 		sliderControlXaxis.Value = gameConf.ControlXaxisSensitivity;
 		sliderControlYaxis.Value = gameConf.ControlYaxisSensitivity;
