@@ -235,19 +235,19 @@ public class BitPicture : BitControl
 	}
 }
 
-public class BitToggle : BitControl
+// A control with a value: ValueChanged is raised whenever Value changes, whether the user or the code changed it.
+public abstract class BitValueControl<T> : BitControl
 {
-	private bool value;
+	private T value;
 
-	/// <summary>Raised whenever Value changes, whether the user or the code changed it.</summary>
 	public event ValueChangedEventHandler ValueChanged;
 
-	public bool Value
+	public T Value
 	{
 		get { return value; }
 		set
 		{
-			if (this.value == value)
+			if (Equals(this.value, value))
 			{
 				return;
 			}
@@ -258,7 +258,10 @@ public class BitToggle : BitControl
 			}
 		}
 	}
+}
 
+public class BitToggle : BitValueControl<bool>
+{
 	/// <summary>The user clicks the toggle: as BitControl.Click, then Value flips (raising ValueChanged).</summary>
 	public override bool Click()
 	{
@@ -271,30 +274,8 @@ public class BitToggle : BitControl
 	}
 }
 
-public class BitHorizontalSlider : BitControl
+public class BitHorizontalSlider : BitValueControl<float>
 {
-	private float value;
-
-	/// <summary>Raised whenever Value changes, whether the user or the code changed it.</summary>
-	public event ValueChangedEventHandler ValueChanged;
-
-	public float Value
-	{
-		get { return value; }
-		set
-		{
-			if (this.value == value)
-			{
-				return;
-			}
-			this.value = value;
-			if (ValueChanged != null)
-			{
-				ValueChanged(this, new ValueChangedEventArgs(value));
-			}
-		}
-	}
-
 	/// <summary>The user drags the slider to VALUE (raising ValueChanged if it changes). False unless IsInteractive.</summary>
 	public bool Slide(float value)
 	{
