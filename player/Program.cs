@@ -37,14 +37,17 @@ public static class Program
 	{
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string arg = w.Length > 1 ? w[1] : null;
+		// Names may hold spaces: a path or name is all the words after the command, or all but the last
+		// where a value follows.
+		string all = string.Join(" ", w.Skip(1)), head = string.Join(" ", w.Skip(1).Take(w.Length - 2)), last = w[w.Length - 1];
 		switch (w[0])
 		{
-			case "click": Act(arg, c => c.Click()); break;
-			case "toggle": Act(arg, c => c is BitToggle && c.Click()); break;
-			case "set": Act(arg, c => Set(c, string.Join(" ", w.Skip(2)))); break;
-			case "select": Act(arg, c => c is BitList && ((BitList)c).Select(int.Parse(w[2]))); break;
-			case "axis": Input.SetAxis(arg, float.Parse(w[2])); break;
-			case "button": Input.PressButton(arg); Step(); break;
+			case "click": Act(all, c => c.Click()); break;
+			case "toggle": Act(all, c => c is BitToggle && c.Click()); break;
+			case "set": Act(head, c => Set(c, last)); break;
+			case "select": Act(head, c => c is BitList && ((BitList)c).Select(int.Parse(last))); break;
+			case "axis": Input.SetAxis(head, float.Parse(last)); break;
+			case "button": Input.PressButton(all); Step(); break;
 			case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0); break;
 			case "key":
 				KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);

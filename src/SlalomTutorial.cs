@@ -162,7 +162,7 @@ public class SlalomTutorial : MonoBehaviour
 			for(int i = 0; i < subtitles.Count; i++)
 			{
 				message = subtitles[i];
-				if(message.StartTime > current)
+				if(message.StartTime >= current)
 				{
 					message.Showed = false;
 				}

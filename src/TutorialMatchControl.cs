@@ -60,6 +60,11 @@ public class TutorialMatchControl : MatchControl
         }
 	}
 
+	public override FollowCamera GetCamera(int playerIndex)
+	{
+		return PlayerCamera;
+	}
+
 	public override void SetCameraObstacle(BaseObstacleObject obstacleObject)
 	{
 		if (PlayerCamera != null)

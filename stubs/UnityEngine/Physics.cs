@@ -17,10 +17,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 e = size * 0.5f;
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				// Transform.TransformPoint for the centre and the eight corners, its pose read once.
+				Vector3 e = size * 0.5f, position = transform.position, scale = transform.lossyScale;
+				Quaternion rotation = transform.rotation;
+				Bounds b = new Bounds(position + rotation * Vector3.Scale(scale, center), Vector3.zero);
 				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+					b.Encapsulate(position + rotation * Vector3.Scale(scale, center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
 				return b;
 			}
 		}
@@ -82,19 +84,35 @@ namespace UnityEngine
 	{
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
-		static IEnumerable<Collider> Colliders()
+		// Every collider of the scene, gathered again only when objects or components come or go.
+		static List<Collider> all = new List<Collider>();
+		static int allObjects = -1, allComponents = -1, allLast = -1;
+
+		static IEnumerable<Collider> Colliders() { return Colliders(-1); }
+
+		static IEnumerable<Collider> Colliders(int layerMask)
 		{
-			return Engine.GameObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
+			int components = 0;
+			foreach (GameObject g in Engine.Objects) components += g.components.Count;
+			int last = Engine.Objects.Count > 0 ? Engine.Objects[Engine.Objects.Count - 1].GetInstanceID() : 0;
+			if (components != allComponents || Engine.Objects.Count != allObjects || last != allLast)
+			{
+				all = Engine.Objects.SelectMany(g => g.components.OfType<Collider>()).ToList();
+				allObjects = Engine.Objects.Count;
+				allComponents = components;
+				allLast = last;
+			}
+			return all.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c && c.enabled && c.gameObject.activeInHierarchy);
 		}
 
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
 			Ray ray = new Ray(origin, direction);
 			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Collider c in Colliders())
+			foreach (Collider c in Colliders(layerMask))
 			{
 				float d;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.IntersectRay(ray, out d) && d <= distance)
+				if (c.bounds.IntersectRay(ray, out d) && d <= distance)
 					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
@@ -115,20 +133,22 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			Collider[] all = Colliders().ToArray();
+			Dictionary<Collider, Bounds> bounds = new Dictionary<Collider, Bounds>();
 			foreach (Rigidbody r in all.Select(c => c.attachedRigidbody).Where(r => r && !r.isKinematic).Distinct())
 			{
 				r.transform.position += r.velocity * dt;
 				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
 			}
+			Dictionary<Collider, Rigidbody> body = all.ToDictionary(c => c, c => c.attachedRigidbody);
 			Collider[] triggers = all.Where(c => c.isTrigger).ToArray();
-			Collider[] moving = all.Where(c => c.attachedRigidbody).ToArray();
+			Collider[] moving = all.Where(c => body[c]).ToArray();
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Collider t in triggers)
 			{
-				Bounds tb = t.bounds;
-				foreach (Collider o in t.attachedRigidbody ? all : moving)
-					if (o != t && (!o.isTrigger || string.CompareOrdinal(o.GetInstanceID().ToString(), t.GetInstanceID().ToString()) > 0 || !t.attachedRigidbody)
-						&& t.attachedRigidbody != o.attachedRigidbody && tb.Intersects(o.bounds))
+				Bounds tb = BoundsOf(t, bounds);
+				foreach (Collider o in body[t] ? all : moving)
+					if (o != t && (!o.isTrigger || string.CompareOrdinal(o.GetInstanceID().ToString(), t.GetInstanceID().ToString()) > 0 || !body[t])
+						&& body[t] != body[o] && tb.Intersects(BoundsOf(o, bounds)))
 						now.Add(new KeyValuePair<Collider, Collider>(t, o));
 			}
 			foreach (KeyValuePair<Collider, Collider> p in now)
@@ -136,6 +156,14 @@ namespace UnityEngine
 			foreach (KeyValuePair<Collider, Collider> p in touching.Where(p => !now.Contains(p)).ToArray())
 				if (p.Key && p.Value) Notify(p, "OnTriggerExit");
 			touching = now;
+		}
+
+		// A collider's bounds, worked out once a step (the bodies have moved before).
+		static Bounds BoundsOf(Collider c, Dictionary<Collider, Bounds> known)
+		{
+			Bounds b;
+			if (!known.TryGetValue(c, out b)) known[c] = b = c.bounds;
+			return b;
 		}
 
 		static void Notify(KeyValuePair<Collider, Collider> pair, string message)

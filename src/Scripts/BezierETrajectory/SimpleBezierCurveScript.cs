@@ -43,8 +43,8 @@ public class SimpleBezierCurveScript : BezierCurveScript
 		{
 			point = curve.Interpolate(time);
 			mat[0, 3] = point.x;
-			mat[1, 3] = point.y;
-			mat[2, 3] = height;
+			mat[1, 3] = height;
+			mat[2, 3] = point.y;
 		}
 		return mat;
 	}
@@ -57,8 +57,8 @@ public class SimpleBezierCurveScript : BezierCurveScript
 		{
 			Vector2 point = curve.Interpolate(time);
 			position.x = point.x;
-			position.y = point.y;
-			position.z = height;
+			position.y = height;
+			position.z = point.y;
 		}
 		return rot;
 	}

@@ -97,7 +97,7 @@ public class GameManager
     readonly int[] OPTION_23 = { 0, 2, 2, 2, 4, 7, 3, 6, 5, 1 }; 
     readonly int[] VAR_23 = { 2, 6, 5, 8 };
     readonly int[] OPTION_24 = { 0, 2, 7, 5, 4, 2, 2, 6, 3, 1 }; 
-    readonly int[] VAR_24 = { 2, 8, 3, 4 };
+    readonly int[] VAR_24 = { 2, 8, 3, 5 };
     readonly int[] OPTION_25 = { 0, 2, 7, 2, 4, 2, 5, 6, 3, 1 }; 
     readonly int[] VAR_25 = { 2, 8, 5, 6 };
     readonly int[] OPTION_26 = { 0, 2, 3, 5, 4, 2, 7, 6, 2, 1 }; 

@@ -1,0 +1,185 @@
+// The timing event (VariableCourseMatch) driven from the menus through the player: the jobs first
+// (JOBS.md 7-9 and 13-15 in this match), then the obstacle rules they rest on.
+using System;
+using System.IO;
+using Xunit;
+
+public class TimingEventTests
+{
+	const string Guest = "wait 8\nclick MainMenu/ProfileSelection/btGuest\n";
+	const string ToTimingEvent = "click MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTimingEvent\n";
+	const string FixedCourse = Guest + ToTimingEvent + "click MainMenu/TimingEvent/btFixedCourse\nwait 7\n";
+
+	static string Play(string commands)
+	{
+		using (PlayerRun run = new PlayerRun()) return run.Play(commands);
+	}
+
+	static string File(string name) { return System.IO.File.ReadAllText(Path.Combine(AppContext.BaseDirectory, name)); }
+
+	// The fixed course's commands up to the comment that starts with MARKER (the wheelchair stands before it).
+	static string CourseUpTo(string marker)
+	{
+		string course = File("fixed-course.txt");
+		return course.Substring(0, course.IndexOf("# " + marker));
+	}
+
+	[Fact]
+	public void FixedCourseFinishesAndTheHighScoresShowBestFirst()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string fixedRun = run.Play(File("fixed-course.txt") + "wait 7.5\nstate\n");
+			Assert.Contains("match: Finished, course 01:59", fixedRun);
+			Assert.Contains("ReverseGate (Completed), Finish (Completed)", fixedRun);
+			Assert.Contains("lbName1: Guest\n  lbScore1: 01:59", fixedRun);
+			Assert.True(System.IO.File.Exists(Path.Combine(run.DataDir, "highscores", "highscores.data")));
+			Assert.Contains("match: Starting", fixedRun.Substring(fixedRun.LastIndexOf("state:")));
+
+			// A new player: a D2 profile gets the D2 ramp, is faster, and goes first in the saved list.
+			string d2Run = run.Play(File("d2-course.txt"));
+			Assert.Contains("Square180C (Completed), RampD2 (Completed), ReverseGate (Completed)", d2Run);
+			Assert.Contains("wheelchair: ManHand (ManualWheelchair)", d2Run);
+			Assert.Contains("lbName1: Ana\n  lbScore1: 01:46\n  lbName2: Guest\n  lbScore2: 01:59", d2Run);
+		}
+	}
+
+	[Fact]
+	public void DisqualificationShowsItsReasonAndTheMatchRestarts()
+	{
+		// After the first 180 square the wheelchair keeps backing into the circled cylinder.
+		string output = Play(CourseUpTo("circled cylinder").Replace("axis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\n", "axis Vertical -1\nwait 13.5\n")
+			+ "screen\nstate\nwait 7.5\nstate\nscreen\n");
+		Assert.Contains("[VariableCourseMatch/DisqualifyWindow]\n  lbTitle: DISQUALIFIED\n  lbText: You did not move in the direction of travel between obstacles.", output);
+		Assert.Contains("match: Disqualified", output);
+		string after = output.Substring(output.LastIndexOf("state:"));
+		Assert.Contains("match: Starting, course 00:00", after);
+		Assert.Contains("Info text lbl: Throttle when ready", after);
+	}
+
+	[Fact]
+	public void PauseResumesRestartsAndGoesBackToTheMainMenu()
+	{
+		string output = Play(FixedCourse + "axis Vertical 1\nwait 5\nbutton Pause\nscreen\nstate\nwait 2\nstate\n"
+			+ "click VariableCourseMatch/PauseWindow/btResume\nwait 1\nstate\nbutton Pause\nclick VariableCourseMatch/PauseWindow/btRestart\nstate\n"
+			+ "button Pause\nclick VariableCourseMatch/PauseWindow/btExit\nwait 5\nstate\nscreen\n");
+		string[] states = output.Split(new[] { "state: " }, StringSplitOptions.None);
+		Assert.Contains("[VariableCourseMatch/PauseWindow]\n  btResume: Play\n  btRestart: Replay\n  btExit: Exit", output);
+		Assert.StartsWith("SinglePlayerTimingEvent (paused)", states[states.Length - 4]);
+		Assert.Contains("course 00:01", states[states.Length - 4]);
+		Assert.Contains("course 00:01", states[states.Length - 3]);
+		Assert.Contains("match: RunningOutsideObstacle, course 00:02", states[states.Length - 2]);
+		Assert.Contains("match: Starting, course 00:00", states[states.Length - 1].Substring(0, states[states.Length - 1].IndexOf("wheelchair")));
+		Assert.Contains("[MainMenu/MainMenu]", output.Substring(output.LastIndexOf("state:")));
+	}
+
+	[Fact]
+	public void VariableCourseSwapsObstaclesOnTheirPlaces()
+	{
+		// Course 24 swaps the circled cylinder with the reverse gate and the second 180 with the 360; driven
+		// forward through the gate, the wheelchair is warned and disqualified at the next obstacle.
+		string output = Play(CourseUpTo("circled cylinder").Replace("click MainMenu/TimingEvent/btFixedCourse\n",
+			"click MainMenu/TimingEvent/btVariableCourse\nselect MainMenu/VariableCourse/groupVariableCourse/lsVariableCourse 24\nscreen\nclick MainMenu/VariableCourse/btAccept\n")
+			+ "axis Vertical 1\nwait 4.5\nscreen\nwait 4\nstate\n");
+		Assert.Contains("ptCourseMap:  (Course24)", output);
+		Assert.Contains("Square180A (Completed), *ReverseGate (WrongExecution), Square360 (Inside), EightFigure, Square180B, Square180C, Ramp, CircledCylinder, Finish", output);
+		Assert.Contains("Bottom Subinfo text lbl: The front wheels went through before the rear wheels.", output);
+		Assert.Contains("match: Disqualified", output);
+	}
+
+	[Fact]
+	public void StartLineFalseStartThenTwoFalseStartsDisqualify()
+	{
+		// Turned 45 degrees, the wheelchair crosses the line outside the cylinders (touching one: 3 s).
+		const string crooked = "axis Horizontal 1\nwait 3.5\naxis Horizontal 0\naxis Vertical 1\nwait 2\nstate\nscreen\naxis Vertical 0\n";
+		string output = Play(FixedCourse + crooked + "wait 3\nstate\n" + crooked);
+		Assert.Contains("match: FalseStart", output);
+		Assert.Contains("Info text lbl: False start: You must go between the cylinders.", output);
+		Assert.Contains("Penalization Time Plus: + 3\n", output);
+		Assert.Contains("White Flag img:  (WhiteFlag)", output);
+		Assert.Contains("lbText: Disqualified for two false starts: You must go between the cylinders.", output);
+	}
+
+	[Fact]
+	public void SquareLeftBeforeTheTurnCostsPenaltiesUntilRetried()
+	{
+		// Straight through the first 180 square: each wheel over the exit side costs 3 s, the reason shows;
+		// backing out behind the square hides it, and the square done right is completed.
+		string output = Play(FixedCourse + "axis Vertical 1\nwait 12\naxis Vertical 0\nwait 1\nscreen\naxis Vertical -1\nwait 6.6\naxis Vertical 0\nwait 1\nscreen\n"
+			+ "axis Vertical 1\nwait 1.78\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\naxis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\nstate\n");
+		Assert.Contains("Penalization Time Plus: + 12", output);
+		Assert.Contains("Bottom Subinfo text lbl: All the wheels left the square.", output);
+		string retried = output.Substring(output.LastIndexOf("[VariableCourseMatch/InfoWindow]"));
+		Assert.DoesNotContain("Bottom Subinfo", retried);
+		Assert.Contains("Square180A (Completed), *CircledCylinder", retried);
+	}
+
+	[Fact]
+	public void ObstaclesDoneWrongGiveTheirReasons()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			// Straight past the circled cylinder: warned, then disqualified entering the next square.
+			string circled = run.Play(CourseUpTo("circled cylinder") + "axis Vertical 1\nwait 9\nscreen\n");
+			Assert.Contains("lbText: You left the obstacle without completing it.", circled);
+			// Across the eight's middle before going round the near cylinder.
+			string eight = run.Play(CourseUpTo("eight figure") + "axis Vertical 1\nwait 6.3\naxis Horizontal 1\nwait 1\nstate\n");
+			Assert.Contains("*EightFigure (WrongExecution)", eight);
+			Assert.Contains("last disqualify reason: You crossed the third line out of order.", eight);
+			// Off the side of the ramp.
+			string ramp = run.Play(CourseUpTo("ramp") + "axis Vertical 1\nwait 2.9\naxis Horizontal 1\nwait 1\nscreen\n");
+			Assert.Contains("lbText: You fell off the platform.", ramp);
+		}
+	}
+
+	[Fact]
+	public void TimeUpAndTheWrongObstacleDisqualify()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			// Game speed 3: the two minutes of the first obstacle run out in 40 s.
+			string slow = run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btGenerals\nset MainMenu/GeneralOptions/groupGameSeed/sliderGameSpeed 3\n"
+				+ "click MainMenu/GeneralOptions/btAccept\nclick MainMenu/GeneralOptions/btCancel\nclick MainMenu/Options/btBack\n" + ToTimingEvent
+				+ "click MainMenu/TimingEvent/btFixedCourse\nwait 7\naxis Vertical 1\nwait 4.5\naxis Vertical 0\nwait 41\nscreen\n");
+			Assert.Contains("lbText: Time is up.", slow);
+			// Round the first square on the right and into the circled cylinder.
+			string wrong = Play(FixedCourse + "axis Vertical 1\nwait 5.9\naxis Horizontal 1\nwait 1\naxis Horizontal 0\nwait 2\naxis Horizontal -1\nwait 1\n"
+				+ "axis Horizontal 0\nwait 8.4\naxis Horizontal -1\nwait 1\naxis Horizontal 0\nwait 2\naxis Horizontal 1\nwait 1\naxis Horizontal 0\nwait 1\nscreen\n");
+			Assert.Contains("lbText: You started the wrong obstacle.", wrong);
+		}
+	}
+
+	[Fact]
+	public void MouseAndBackwardsPlayDrive()
+	{
+		string mouse = Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btControls\ntoggle MainMenu/Controls/groupControls/tgMouse\n"
+			+ "click MainMenu/Controls/btAccept\nclick MainMenu/Controls/btCancel\nclick MainMenu/Options/btBack\n" + ToTimingEvent
+			+ "click MainMenu/TimingEvent/btFixedCourse\nmouse 512 384\nwait 7\nstate\nmouse 512 768\nwait 4\nmouse 1024 768\nwait 1\nmouse 512 384\nwait 1\nstate\n");
+		Assert.Contains("input: MouseInputReader (x 0.00, y 0.00)", mouse);
+		Assert.Contains("*Start (FinishingObstacle)", mouse);
+		Assert.Contains("heading 90, speed 0.00", mouse);
+
+		string backwards = Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset MainMenu/Wheelchair/groupName/txtName Bea\n"
+			+ "toggle MainMenu/Wheelchair/tgPlayBackwards\nclick MainMenu/Wheelchair/btAccept\n" + ToTimingEvent
+			+ "click MainMenu/TimingEvent/btFixedCourse\nwait 7\nstate\naxis Vertical -1\nwait 8\nstate\n");
+		Assert.Contains("at x 0.00 z -1.50, heading 180", backwards);
+		Assert.Contains("*Start (FinishingObstacle)", backwards.Substring(backwards.LastIndexOf("state:")));
+	}
+
+	[Fact]
+	public void HintLinesCaptionsAndSoundsFollowTheProfile()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btAudio\ntoggle MainMenu/Audio/tgClosedCaptions\nclick MainMenu/Audio/btAccept\n"
+				+ "click MainMenu/Audio/btCancel\nclick MainMenu/Options/btAids\ntoggle MainMenu/Aids/tgShowHintLines\nclick MainMenu/Aids/btAccept\n");
+			// Captions show from the next start of the game.
+			string output = run.Play(FixedCourse + "axis Vertical 1\nwait 7\nstate\nscreen\n");
+			Assert.Contains("hint lines shown: Hint0", output);
+			Assert.Contains("[Game/ClosedCaptions]\n  lbLine1: [Applause]", output);
+			Assert.Contains("ObstacleAudience1 Audience_3", output);
+			Assert.Contains("EngineSound ElectricWheelchair_1", output);
+			Assert.Contains("spectators: 3 (quality Good)", output);
+		}
+	}
+}

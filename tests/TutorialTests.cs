@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+// The tutorials (job 12): each from its menu button, their subtitles at their times, the time controls,
+// a tutorial played to its end and back to the menu; then the subtitle files themselves.
+public class TutorialTests
+{
+	const string Tutorials = "wait 8\nclick MainMenu/ProfileSelection/btGuest\nclick MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTutorials\n";
+	const string Course = "VariableCourseMatchTutorial/TutorialInfo/Tutorial Time Control Group/";
+	const string Info = "Info text group/Info text lbl: ";
+	const string Exit = "button Pause\nclick VariableCourseMatchTutorial/PauseWindow/btExit\nwait 5\n";
+
+	static string Subtitles(string name) { return Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Subtitles", name + ".xml"); }
+
+	[Fact]
+	public void EachTutorialOpensFromItsButtonWithItsFirstSubtitle()
+	{
+		var buttons = new[]
+		{
+			("Tutorials/btTimingEventTutorial", "0 TimingEvent", "Timing event: do the 10 obstacles in order."),
+			("Tutorials/btQualifyingEventTutorial", "0 QualifyingEvent", "Qualifying event: race another wheelchair."),
+			("ObstacleTutorials/btStart", "1 Start", "Start: wait for the signal."),
+			("ObstacleTutorials/btZigZag", "1 ZigZag", "Zig-zag: weave between the cylinders."),
+			("ObstacleTutorials/bt180Square", "2 Square180", "180° square: go in forwards."),
+			("ObstacleTutorials/btCircledCylinder", "3 CircledCylinder", "Circled cylinder: go once around it."),
+			("ObstacleTutorials/btEightFigure", "5 EightFigure", "Eight figure: draw an 8 round the cylinders."),
+			("ObstacleTutorials/bt360Square", "6 Square360", "360° square: go in forwards."),
+			("ObstacleTutorials/btPlatform", "8 Platform", "Platform: go up the ramp."),
+			("ObstacleTutorials/btReverseGate", "9 ReverseGate", "Reverse gate: go through backwards."),
+			("ObstacleTutorials/btFinish", "10 Finish", "Finish: cross the line."),
+		};
+		// Back from a tutorial, the menu it came from shows again (the tutorials menu for index 0).
+		string commands = Tutorials + string.Concat(buttons.Select(b => (b.Item1.StartsWith("Obstacle") ? "click MainMenu/Tutorials/btObstacleTutorials\n" : "")
+			+ "click MainMenu/" + b.Item1 + "\nwait 0.1\nstate\nscreen\nbutton Pause\nclick " + (b.Item2.EndsWith("QualifyingEvent") || b.Item2.EndsWith("ZigZag") ? "Qualifying" : "VariableCourse")
+			+ "MatchTutorial/PauseWindow/btExit\nwait 5\n" + (b.Item1.StartsWith("Obstacle") ? "click MainMenu/ObstacleTutorials/btBack\n" : "")));
+		string output = new PlayerRun().Play(commands);
+
+		string[] runs = output.Split("state: Tutorials").Skip(1).ToArray();
+		Assert.Equal(buttons.Length, runs.Length);
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			Assert.Contains("tutorial: " + buttons[i].Item2 + ", Paused, speed 0, time 0.00", runs[i]);
+			Assert.Contains(Info + buttons[i].Item3, runs[i]);
+			Assert.Contains("Tutorial Time Control Group/Play Bt: Play", runs[i]);
+		}
+		Assert.DoesNotContain("error", output);
+		Assert.DoesNotContain("exception", output);
+	}
+
+	[Fact]
+	public void ATutorialPlaysToItsEndRewindsAndGoesBackToTheMenu()
+	{
+		string output = new PlayerRun().Play(Tutorials + "click MainMenu/Tutorials/btObstacleTutorials\nclick MainMenu/ObstacleTutorials/btCircledCylinder\nwait 0.1\n" +
+			"click " + Course + "Play Bt\nclick " + Course + "Fwd Bt\nclick " + Course + "Fwd Bt\nwait 1\nstate\nwait 2\nstate\nscreen\n" +
+			"click " + Course + "Rwd Bt\nwait 1.1\nstate\nscreen\n" + Exit + "screen\n");
+		string[] parts = output.Split("state: ");
+		Assert.Contains("tutorial: 3 CircledCylinder, Playing, speed 4, time 4.", parts[1]);
+		Assert.Contains("tutorial: 3 CircledCylinder, Finished, speed 4, time 10.", parts[2]);
+		Assert.Contains("wheelchair: 0.00, 28.00; guide lines: none", parts[2]);
+		Assert.Contains("Play Bt: Restart", parts[2]);
+		// Rewound from the end at twice the speed: back into the last subtitle's time, which shows again.
+		Assert.Contains("tutorial: 3 CircledCylinder, Playing, speed -2, time 7.", parts[3]);
+		Assert.Contains(Info + "Keep the same direction of turn.", parts[3]);
+		Assert.Contains("[MainMenu/ObstacleTutorials]", parts[3]);
+	}
+
+	[Fact]
+	public void SubtitlesShowInOrderAtTheirStartForTheirShowingTimeAndAgainWhenRewound()
+	{
+		string output = new PlayerRun().Play(Tutorials + "click MainMenu/Tutorials/btTimingEventTutorial\nwait 2\nscreen\n" +
+			"click " + Course + "Play Bt\nwait 3.9\nscreen\nwait 0.2\nscreen\nwait 1\nscreen\nstate\n" +
+			"click " + Course + "Rwd Bt\nwait 2.4\nscreen\nstate\n");
+		string[] screens = output.Split("[VariableCourseMatchTutorial/TutorialInfo]").Skip(1).ToArray();
+		// Paused at the start: the first subtitle with the next line under it (it sorts after its main line).
+		Assert.Contains(Info + "Timing event: do the 10 obstacles in order.", screens[0]);
+		Assert.Contains("SubInfo text lbl: Press Play to start.", screens[0]);
+		Assert.Contains("Play Bt: Play", screens[0]);
+		// Its showing time is four seconds; the next one starts at five and highlights the course time.
+		Assert.Contains("Press Play to start.", screens[1]);
+		Assert.Contains("Play Bt: Pause", screens[1]);
+		Assert.DoesNotContain("Info text", screens[2]);
+		Assert.Contains(Info + "The course time runs from start to finish.", screens[3]);
+		Assert.Contains("Group Time/Course time frame:", screens[3]);
+		Assert.Contains("guide lines: 0", screens[3]);
+		// Rewound at twice the speed to 0.28 s: back into the first subtitle's time, which shows again.
+		Assert.Contains(Info + "Timing event: do the 10 obstacles in order.", screens[4]);
+		Assert.Contains("speed -2, time 0.28", screens[4]);
+	}
+
+	[Fact]
+	public void SubtitlesAreLocalisedForTheProfileLanguage()
+	{
+		const string L = "MainMenu/Language/";
+		string output = new PlayerRun().Play("wait 8\nclick MainMenu/ProfileSelection/btGuest\nclick MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btLanguage\n" +
+			"toggle " + L + "groupLanguage/tgSpanish\nclick " + L + "btAccept\nclick " + L + "btCancel\nclick MainMenu/Options/btBack\n" +
+			"click MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTutorials\nclick MainMenu/Tutorials/btQualifyingEventTutorial\nwait 0.1\nscreen\n");
+		Assert.Contains(Info + "Prueba clasificatoria: compite contra otra silla.", output);
+
+		// Every subtitle that is a localisation id has its phrase in both packages.
+		foreach (string language in new[] { "English", "Spanish" })
+		{
+			string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Localization", "Game." + language + ".json"));
+			HashSet<string> ids = JsonDocument.Parse(json).RootElement.GetProperty("phrases").EnumerateArray().Select(p => p.GetProperty("ID").GetString()).ToHashSet();
+			foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Subtitles("Start")), "*.xml"))
+				foreach (TimedMessage m in Utils.GetSubtitlesFromXml(file))
+					Assert.True(m.RequiresLocalization && ids.Contains(m.Message), language + " lacks " + m.Message + " of " + Path.GetFileName(file));
+		}
+	}
+
+	[Fact]
+	public void AMissingAttributeLeavesItsDefault()
+	{
+		string file = Path.GetTempFileName();
+		try
+		{
+			File.WriteAllText(file, "<Messages>\n<Message showingtime=\"2.5\" pausegame=\"true\">No start</Message>\n" +
+				"<Message starttime=\"4\" usenextline=\"true\" guidelinesIndex=\"1\" showpenalizationinfo=\"true\" penalizationtime=\"3\">No showing time</Message>\n</Messages>\n");
+			List<TimedMessage> messages = Utils.GetSubtitlesFromXml(file);
+			Assert.Equal(2, messages.Count);
+			Assert.Equal(("No start", 0f, 2.5f, true, false), (messages[0].Message, messages[0].StartTime, messages[0].ShowingTime, messages[0].PauseGame, messages[0].RequiresLocalization));
+			Assert.Equal(("No showing time", 4f, 0f, true, 1, 3f), (messages[1].Message, messages[1].StartTime, messages[1].ShowingTime, messages[1].UseNextLine, messages[1].GuideLinesIndex, messages[1].PenalizationTime));
+			Assert.True(messages[1].ShowPenalizationInfo && !messages[1].PauseGame && !messages[1].ShowDisqualification);
+		}
+		finally { File.Delete(file); }
+	}
+}
