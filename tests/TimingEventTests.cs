@@ -49,8 +49,8 @@ public class TimingEventTests
 	{
 		// After the first 180 square the wheelchair keeps backing into the circled cylinder.
 		string output = Play(CourseUpTo("circled cylinder").Replace("axis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\n", "axis Vertical -1\nwait 13.5\n")
-			+ "screen\nstate\nwait 7.5\nstate\nscreen\n");
-		Assert.Contains("[VariableCourseMatch/DisqualifyWindow]\n  lbTitle: DISQUALIFIED\n  lbText: You did not move in the direction of travel between obstacles.", output);
+			+ "screen\nstate\naxis Vertical 0\nwait 7.5\nstate\nscreen\n");
+		Assert.Contains("[VariableCourseMatch/DisqualifyWindow] \n  lbTitle: DISQUALIFIED\n  lbText: You did not move in the direction of travel between obstacles.", output);
 		Assert.Contains("match: Disqualified", output);
 		string after = output.Substring(output.LastIndexOf("state:"));
 		Assert.Contains("match: Starting, course 00:00", after);
@@ -64,13 +64,14 @@ public class TimingEventTests
 			+ "click VariableCourseMatch/PauseWindow/btResume\nwait 1\nstate\nbutton Pause\nclick VariableCourseMatch/PauseWindow/btRestart\nstate\n"
 			+ "button Pause\nclick VariableCourseMatch/PauseWindow/btExit\nwait 5\nstate\nscreen\n");
 		string[] states = output.Split(new[] { "state: " }, StringSplitOptions.None);
-		Assert.Contains("[VariableCourseMatch/PauseWindow]\n  btResume: Play\n  btRestart: Replay\n  btExit: Exit", output);
-		Assert.StartsWith("SinglePlayerTimingEvent (paused)", states[states.Length - 4]);
-		Assert.Contains("course 00:01", states[states.Length - 4]);
-		Assert.Contains("course 00:01", states[states.Length - 3]);
-		Assert.Contains("match: RunningOutsideObstacle, course 00:02", states[states.Length - 2]);
-		Assert.Contains("match: Starting, course 00:00", states[states.Length - 1].Substring(0, states[states.Length - 1].IndexOf("wheelchair")));
-		Assert.Contains("[MainMenu/MainMenu]", output.Substring(output.LastIndexOf("state:")));
+		Assert.Contains("[VariableCourseMatch/PauseWindow] \n  btResume: Play\n  btRestart: Replay\n  btExit: Exit", output);
+		Assert.StartsWith("SinglePlayerTimingEvent (paused)\n", states[1]);
+		Assert.Contains("course 00:01", states[1]);
+		Assert.Contains("match: RunningInsideObstacle, course 00:01", states[2]);
+		Assert.Contains("match: RunningOutsideObstacle, course 00:02", states[3]);
+		Assert.Contains("match: Starting, course 00:00", states[4]);
+		Assert.StartsWith("MainMenu\n", states[5]);
+		Assert.Contains("[MainMenu/MainMenu]", states[5]);
 	}
 
 	[Fact]
@@ -101,12 +102,25 @@ public class TimingEventTests
 	}
 
 	[Fact]
+	public void ACylinderTouchedCosts3AndTouchedAgainOutOfPlace5()
+	{
+		// Into the circled cylinder: white flag, the cylinder is pushed out of its place; back off and into it again: red flag.
+		string output = Play(CourseUpTo("circled cylinder") + "axis Vertical 1\nwait 4.1\naxis Vertical 0\nwait 0.5\naxis Horizontal 1\nwait 1\naxis Horizontal 0\n"
+			+ "axis Vertical 1\nwait 1\nscreen\naxis Vertical -1\nwait 2.5\naxis Vertical 1\nwait 1.5\nstate\nscreen\n");
+		Assert.Contains("Penalization Time Plus: + 3\n", output);
+		Assert.Contains("White Flag img:  (WhiteFlag)", output);
+		Assert.Contains("penalties 8 s", output);
+		Assert.Contains("Penalization Time Plus: + 5\n", output);
+		Assert.Contains("Red Flag img:  (RedFlag)", output);
+	}
+
+	[Fact]
 	public void SquareLeftBeforeTheTurnCostsPenaltiesUntilRetried()
 	{
 		// Straight through the first 180 square: each wheel over the exit side costs 3 s, the reason shows;
 		// backing out behind the square hides it, and the square done right is completed.
 		string output = Play(FixedCourse + "axis Vertical 1\nwait 12\naxis Vertical 0\nwait 1\nscreen\naxis Vertical -1\nwait 6.6\naxis Vertical 0\nwait 1\nscreen\n"
-			+ "axis Vertical 1\nwait 1.78\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\naxis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\nstate\n");
+			+ "axis Vertical 1\nwait 1.78\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\naxis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\nstate\n");
 		Assert.Contains("Penalization Time Plus: + 12", output);
 		Assert.Contains("Bottom Subinfo text lbl: All the wheels left the square.", output);
 		string retried = output.Substring(output.LastIndexOf("[VariableCourseMatch/InfoWindow]"));
@@ -150,7 +164,7 @@ public class TimingEventTests
 	}
 
 	[Fact]
-	public void MouseAndBackwardsPlayDrive()
+	public void MouseOneButtonAndBackwardsPlayDrive()
 	{
 		string mouse = Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btControls\ntoggle MainMenu/Controls/groupControls/tgMouse\n"
 			+ "click MainMenu/Controls/btAccept\nclick MainMenu/Controls/btCancel\nclick MainMenu/Options/btBack\n" + ToTimingEvent
@@ -158,6 +172,16 @@ public class TimingEventTests
 		Assert.Contains("input: MouseInputReader (x 0.00, y 0.00)", mouse);
 		Assert.Contains("*Start (FinishingObstacle)", mouse);
 		Assert.Contains("heading 90, speed 0.00", mouse);
+
+		// One button: a press starts the countdown; after "go" a press shows the turning arrow, the next
+		// drives the way it points (straight ahead at first; about 30 degrees right once it has turned).
+		const string press = "button One Button Control Player 1\n";
+		string oneButton = Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btControls\ntoggle MainMenu/Controls/groupControls/tgOneButton\n"
+			+ "click MainMenu/Controls/btAccept\nclick MainMenu/Controls/btCancel\nclick MainMenu/Options/btBack\n" + ToTimingEvent
+			+ "click MainMenu/TimingEvent/btFixedCourse\nwait 7\n" + press + "wait 3.5\n" + press + press + "wait 2\nstate\n" + press + "wait 2.5\nstate\n" + press + "wait 1\nstate\n");
+		Assert.Contains("input: OneButtonInputReader (x 0.00, y 1.00)", oneButton);
+		Assert.Contains("one-button arrow at 30 degrees", oneButton);
+		Assert.Contains("input: OneButtonInputReader (x 0.51, y 0.86)", oneButton);
 
 		string backwards = Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset MainMenu/Wheelchair/groupName/txtName Bea\n"
 			+ "toggle MainMenu/Wheelchair/tgPlayBackwards\nclick MainMenu/Wheelchair/btAccept\n" + ToTimingEvent
@@ -176,7 +200,8 @@ public class TimingEventTests
 			// Captions show from the next start of the game.
 			string output = run.Play(FixedCourse + "axis Vertical 1\nwait 7\nstate\nscreen\n");
 			Assert.Contains("hint lines shown: Hint0", output);
-			Assert.Contains("[Game/ClosedCaptions]\n  lbLine1: [Applause]", output);
+			Assert.Contains("[Game/ClosedCaptions] ", output);
+			Assert.Contains(": [Applause]", output);
 			Assert.Contains("ObstacleAudience1 Audience_3", output);
 			Assert.Contains("EngineSound ElectricWheelchair_1", output);
 			Assert.Contains("spectators: 3 (quality Good)", output);

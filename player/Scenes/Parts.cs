@@ -1,7 +1,8 @@
 // READY: Placed, WheelchairBody, PlayerWheelchair, PlayerWheelchairs, Line, Plane, Delimiter, Cylinder,
 //   PenalizationBox, Waypoint, GuidePath, Fence, StartLine, FinishLine, Square180, Square360, CircledCylinder,
 //   ReverseGate, ZigZag, EightFigure, Ramp, RampD2, PauseWindow, DisqualifyWindow, FinishWindow, InfoWindow,
-//   OneButtonWindow, FollowCamera, CameraIntro (all driven through in VariableCourseMatch except ZigZag)
+//   OneButtonWindow, FollowCamera, CameraIntro (the obstacles all driven through in VariableCourseMatch;
+//   ZigZag, which it does not use, in a trial course)
 // The parts that the match scenes share (VariableCourseMatch, QualifyingMatch, the tutorials): the
 // wheelchairs, one builder per obstacle class with the children its script looks up, the in-game
 // windows and the cameras. Each builder takes plain parameters (parent, position, rotation) and lays
@@ -171,6 +172,7 @@ public static partial class Scenes
 		cylinder.ParentObstacle = obstacle;
 		cylinder.cylinderRigidBody = Placed("Body", go, new Vector3(0f, 0.5f, 0f), Quaternion.Euler(-90f, 0f, 0f));
 		Add<Rigidbody>(cylinder.cylinderRigidBody).useGravity = false;
+		Add<Collider>(cylinder.cylinderRigidBody).size = new Vector3(0.3f, 0.3f, 1f);
 		cylinder.cylinderAlpha = Obj("Ghost", go);
 		Add<MeshRenderer>(cylinder.cylinderAlpha).enabled = false;
 		return cylinder;

@@ -140,6 +140,21 @@ namespace UnityEngine
 				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
 			}
 			Dictionary<Collider, Rigidbody> body = all.ToDictionary(c => c, c => c.attachedRigidbody);
+			// Contacts: a free body's solid collider is pushed out of another body's solid collider, the shorter way
+			// along x or z.
+			Collider[] solid = all.Where(c => !c.isTrigger && body[c]).ToArray();
+			foreach (Collider a in solid.Where(c => !body[c].isKinematic))
+				foreach (Collider b in solid)
+				{
+					if (body[b] == body[a]) continue;
+					Bounds ba = BoundsOf(a, bounds), bb = BoundsOf(b, bounds);
+					if (!ba.Intersects(bb)) continue;
+					float dx = ba.center.x < bb.center.x ? bb.min.x - ba.max.x : bb.max.x - ba.min.x;
+					float dz = ba.center.z < bb.center.z ? bb.min.z - ba.max.z : bb.max.z - ba.min.z;
+					body[a].transform.position += Mathf.Abs(dx) < Mathf.Abs(dz) ? new Vector3(dx, 0f, 0f) : new Vector3(0f, 0f, dz);
+					bounds.Remove(a);
+				}
+			bounds.Clear();
 			Collider[] triggers = all.Where(c => c.isTrigger).ToArray();
 			Collider[] moving = all.Where(c => body[c]).ToArray();
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
