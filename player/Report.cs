@@ -14,6 +14,8 @@ public static class Report
 		Console.WriteLine("state: " + gm.CurrentState + (gm.IsGamePaused ? " (paused)" : ""));
 		Console.WriteLine("scenes: " + string.Join(", ", Engine.GameObjects.Where(g => g.transform.parent == null).Select(g => g.name)));
 		Console.WriteLine("profile: " + gm.ConfigurationFile + ", language " + gm.CurrentLanguage);
+		Console.WriteLine("audio manager playing: " + string.Join(", ", Engine.GameObjects.Where(g => g.name == "AudioManager")
+			.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name)));
 		if (Match != null) Match();
 	}
 }

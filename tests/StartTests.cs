@@ -3,7 +3,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void SplashThenLoadingShowsTheProfileSelection()
+	public void SplashShowsTheProfileSelection()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
@@ -16,6 +16,22 @@ public class StartTests
 			Assert.Contains("[MainMenu/ProfileSelection]", after);
 			Assert.Contains("btGuest: Play as guest", after);
 			Assert.Contains("state: MainMenuProfileSelection", after);
+			Assert.Contains("audio manager playing: Main_Menu", after);
+		}
+	}
+
+	[Fact]
+	public void LoadingScreenMovesItsDotsAndLoadsTheSceneTheStateAsksFor()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string output = run.Play("wait 8\nclick MainMenu/ProfileSelection/btGuest\nclick MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTimingEvent\n" +
+				"click MainMenu/TimingEvent/btFixedCourse\nwait 0.3\nscreen\nwait 0.3\nscreen\nwait 4\nstate\n");
+			Assert.Contains("lbLoading: Loading.\n", output);
+			Assert.Contains("lbLoading: Loading...\n", output);
+			Assert.Contains("state: SinglePlayerTimingEvent", output);
+			Assert.Contains("scenes: Game, VariableCourseMatch", output);
+			Assert.Matches("audio manager playing: Match_[12]", output);
 		}
 	}
 }

@@ -11,6 +11,7 @@ public static partial class Scenes
 	static void BuildMainMenu()
 	{
 		GameObject root = Obj("MainMenu");
+		Audio(root, "Main_Menu");
 
 		ProfileSelectionMenu profiles = Menu<ProfileSelectionMenu>(root, "ProfileSelection");
 		MainMenuScript main = Menu<MainMenuScript>(root, "MainMenu");

@@ -22,6 +22,7 @@ public static partial class Scenes
 	static void BuildQualifyingMatch()
 	{
 		GameObject root = Obj("QualifyingMatch");
+		Audio(root, "Match_1", "Match_2");
 		Quaternion ahead = Quaternion.identity;
 
 		// The windows come first, so that their scripts start before the match control's.

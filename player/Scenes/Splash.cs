@@ -1,5 +1,5 @@
-// The Splash scene: the splash window, and what stays for the whole game (the audio manager with its
-// music and an effect per EffectTypes, the phrase packages' loader, the closed-caption window).
+// The Splash scene: the splash window, and what stays for the whole game (the phrase packages' loader,
+// the closed-caption window).
 using System;
 using UnityEngine;
 
@@ -20,26 +20,27 @@ public static partial class Scenes
 		Set(loader, "localizationPackages", new[] { "Game" });
 		Set(loader, "usedInTheWholeGame", true);
 
-		AudioManager audio = Add<AudioManager>(Obj("AudioManager", game));
+		BitWindow captions = Window(game, "ClosedCaptions");
+		ClosedCaptionSystem cc = Add<ClosedCaptionSystem>(captions.gameObject);
+		cc.CCLines = new[] { Child<BitLabel>(captions.gameObject, "lbLine1"), Child<BitLabel>(captions.gameObject, "lbLine2"), Child<BitLabel>(captions.gameObject, "lbLine3") };
+	}
+
+	// A scene's audio manager: its music and an effect per EffectTypes with its caption. Each scene has its
+	// own, which tells GameManager of itself when it starts; a match plays the list made from its music.
+	static AudioManager Audio(GameObject parent, params string[] musics)
+	{
+		AudioManager audio = Add<AudioManager>(Obj("AudioManager", parent));
 		audio.IndexEffectsByType = true;
 		audio.UseClosedCaptions = true;
 		audio.GenerateAudioListFromMusics = true;
-		audio.Musics = new[]
-		{
-			new AudioTrack { Name = "Main_Menu", Clip = Clip("Main_Menu", 120f), Loop = true },
-			new AudioTrack { Name = "Tutorials", Clip = Clip("Tutorials", 120f), Loop = true },
-			new AudioTrack { Name = "Match", Clip = Clip("Match", 120f) },
-		};
+		audio.Musics = Array.ConvertAll(musics, m => new AudioTrack { Name = m, Clip = Clip(m, 120f), Loop = musics.Length == 1 });
 		EffectTypes[] types = (EffectTypes[])Enum.GetValues(typeof(EffectTypes));
 		audio.FXs = Array.ConvertAll(types, t => new AudioFx
 		{
 			Name = t.ToString(), Type = t, UnityClip = Clip(t.ToString()),
 			CCMessage = new ClosedCaptionMessage { IsValid = true, RequiresLocalization = true, Message = "CC_" + t.ToString().ToUpperInvariant() }
 		});
-
-		BitWindow captions = Window(game, "ClosedCaptions");
-		ClosedCaptionSystem cc = Add<ClosedCaptionSystem>(captions.gameObject);
-		cc.CCLines = new[] { Child<BitLabel>(captions.gameObject, "lbLine1"), Child<BitLabel>(captions.gameObject, "lbLine2"), Child<BitLabel>(captions.gameObject, "lbLine3") };
+		return audio;
 	}
 
 	static void BuildLoadingScreen()
