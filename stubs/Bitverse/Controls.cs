@@ -172,12 +172,7 @@ public abstract class BitControl : MonoBehaviour
 
 	private static GUIContent NewContent()
 	{
-		GUIContent c = new GUIContent();
-		if (c.text == null)
-		{
-			c.text = string.Empty;
-		}
-		return c;
+		return new GUIContent();
 	}
 }
 

@@ -176,7 +176,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
 		public Component[] GetComponents(Type type) { return components.Where(c => c && type.IsInstanceOfType(c)).ToArray(); }
-		public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>().FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
@@ -185,8 +184,6 @@ namespace UnityEngine
 		}
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren<Component>(false).Where(type.IsInstanceOfType).ToArray(); }
 
-		public bool CompareTag(string t) { return tag == t; }
-		public void SendMessage(string method) { SendMessage(method, null); }
 		public void SendMessage(string method, object value)
 		{
 			foreach (Component c in components.ToArray())
@@ -197,8 +194,6 @@ namespace UnityEngine
 		{
 			return Engine.Objects.FirstOrDefault(g => g && g.activeInHierarchy && (g.name == name || g.transform.Path == name.TrimStart('/')));
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.Objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray();
@@ -265,13 +260,9 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-		public bool CompareTag(string t) { return owner.tag == t; }
-		public void SendMessage(string method) { owner.SendMessage(method); }
-		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
 	}
 
 	public class Behaviour : Component
@@ -311,7 +302,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.MethodName == methodName).ToArray()) c.Stop();
@@ -327,7 +317,6 @@ namespace UnityEngine
 			yield return new WaitForSeconds(time);
 			Engine.Call(this, methodName, new object[0]);
 		}
-		public void CancelInvoke() { foreach (Coroutine c in coroutines.Where(c => c.Invoked).ToArray()) c.Stop(); }
 	}
 
 	public class YieldInstruction { }
@@ -338,14 +327,11 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForFixedUpdate : YieldInstruction { }
-
 	public class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal readonly string MethodName;
-		internal bool Invoked;
 		internal bool Done;
 		float waitUntil = -1f;
 		object waitingFor;
@@ -354,7 +340,6 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			this.MethodName = methodName;
-			Invoked = routine != null && routine.GetType().Name.Contains("InvokeLater");
 			if (routine != null) stack.Push(routine);
 		}
 
@@ -447,8 +432,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform t) { return this == t || (parentTransform != null && parentTransform.IsChildOf(t)); }
 
 		public Transform Find(string path)
 		{
@@ -461,15 +444,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-				return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
-			}
-		}
 
 		public Vector3 position
 		{

@@ -14,16 +14,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float fieldOfView = 60f;
 		public RenderingPath renderingPath;
-		public static Camera main
-		{
-			get
-			{
-				GameObject go = GameObject.FindWithTag("MainCamera");
-				return go ? go.GetComponent<Camera>() : null;
-			}
-		}
 	}
 
 	public class AudioClip : Object
@@ -36,8 +27,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop;
 		private bool playing;
 		private float startedAt;
 
@@ -108,10 +99,8 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void Blend(string name) { this[name].enabled = true; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
 		public void Stop(string name) { this[name].enabled = false; }
-		public void Sample() { }
 		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }
 	}
 
@@ -120,7 +109,6 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public class Texture2D : Texture { }
 	public class RenderTexture : Texture { }
 
 	public class Shader : Object
@@ -138,23 +126,19 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; color = source.color; }
 		public void SetFloat(string name, float value) { values[name] = value; }
-		public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) ? (float)v : 0f; }
 		public void SetTexture(string name, Texture value) { values[name] = value; }
-		public void SetColor(string name, Color value) { values[name] = value; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material material = new Material((Shader)null);
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1f;
 		public LightRenderMode renderMode;
 		public Color color = Color.white;
 	}

@@ -39,12 +39,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 p)
-		{
-			Bounds b = bounds;
-			return Vector3.Max(b.min, Vector3.Min(b.max, p));
-		}
 	}
 
 	public enum RigidbodyConstraints
@@ -54,22 +48,18 @@ namespace UnityEngine
 		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float drag, angularDrag = 0.05f, mass = 1f;
+		public float drag;
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public RigidbodyConstraints constraints;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
 		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void AddForce(Vector3 f) { velocity += f / mass * Time.fixedDeltaTime; }
 	}
 
 	public struct RaycastHit
