@@ -28,6 +28,7 @@ public class SlalomTutorial : MonoBehaviour
 	private bool started = false;
 	private bool finished = false;
 	private bool listening = false;
+	private bool rewinding = false;
 
 	void Update()
 	{
@@ -132,13 +133,16 @@ public class SlalomTutorial : MonoBehaviour
 
 	/// <summary>
 	/// Shows the subtitles whose start time was reached between previous and current time
-	/// (or, when rewinding, the ones whose showing time was entered again).
+	/// (or, when rewinding, the ones whose showing time was entered again). When the tutorial
+	/// turns round, the subtitles on screen are shown again to count towards the other end of their span.
 	/// </summary>
 	private void updateSubtitles(float previous, float current)
 	{
 		if(matchControl == null || matchControl.GameInfo == null || subtitles == null)
 			return;
 
+		bool turned = (current < previous) != rewinding;
+		rewinding = current < previous;
 		TimedMessage message;
 		if(current > previous)
 		{
@@ -155,6 +159,10 @@ public class SlalomTutorial : MonoBehaviour
 							matchControl.Pause();
 					}
 				}
+				else if(turned && message.Showed && current < message.StartTime + message.ShowingTime)
+				{
+					matchControl.GameInfo.ShowInfoText(message, timer);
+				}
 			}
 		}
 		else
@@ -167,7 +175,7 @@ public class SlalomTutorial : MonoBehaviour
 					message.Showed = false;
 				}
 				else if(current < message.StartTime + message.ShowingTime &&
-				        previous >= message.StartTime + message.ShowingTime)
+				        (turned || previous >= message.StartTime + message.ShowingTime))
 				{
 					matchControl.GameInfo.ShowInfoText(message, timer);
 				}

@@ -73,7 +73,7 @@ public class TutorialTests
 	{
 		string output = new PlayerRun().Play(Tutorials + "click MainMenu/Tutorials/btTimingEventTutorial\nwait 2\nscreen\n" +
 			"click " + Course + "Play Bt\nwait 3.9\nscreen\nwait 0.2\nscreen\nwait 1\nscreen\nstate\n" +
-			"click " + Course + "Rwd Bt\nwait 2.4\nscreen\nstate\n");
+			"wait 3.9\nclick " + Course + "Rwd Bt\nwait 0.75\nscreen\nwait 1.6\nscreen\nwait 2\nscreen\nstate\n");
 		string[] screens = output.Split("[VariableCourseMatchTutorial/TutorialInfo]").Skip(1).ToArray();
 		// Paused at the start: the first subtitle with the next line under it (it sorts after its main line).
 		Assert.Contains(Info + "Timing event: do the 10 obstacles in order.", screens[0]);
@@ -86,9 +86,12 @@ public class TutorialTests
 		Assert.Contains(Info + "The course time runs from start to finish.", screens[3]);
 		Assert.Contains("Group Time/Course time frame:", screens[3]);
 		Assert.Contains("guide lines: 0", screens[3]);
-		// Rewound at twice the speed to 0.28 s: back into the first subtitle's time, which shows again.
-		Assert.Contains(Info + "Timing event: do the 10 obstacles in order.", screens[4]);
-		Assert.Contains("speed -2, time 0.28", screens[4]);
+		// Rewound at twice the speed from 9 s: the subtitle on screen stays while the time is inside its span (to 7.5 s),
+		// is gone between the two spans (4.3 s) and gives way to the first one (0.3 s), which shows again.
+		Assert.Contains(Info + "The course time runs from start to finish.", screens[4]);
+		Assert.DoesNotContain("Info text", screens[5]);
+		Assert.Contains(Info + "Timing event: do the 10 obstacles in order.", screens[6]);
+		Assert.Contains("speed -2, time 0.3", screens[6]);
 	}
 
 	[Fact]

@@ -1,8 +1,3 @@
-// READY: Placed, WheelchairBody, PlayerWheelchair, PlayerWheelchairs, Line, Plane, Delimiter, Cylinder,
-//   PenalizationBox, Waypoint, GuidePath, Fence, StartLine, FinishLine, Square180, Square360, CircledCylinder,
-//   ReverseGate, ZigZag, EightFigure, Ramp, RampD2, PauseWindow, DisqualifyWindow, FinishWindow, InfoWindow,
-//   OneButtonWindow, FollowCamera, CameraIntro (the obstacles all driven through in VariableCourseMatch;
-//   ZigZag, which it does not use, in a trial course)
 // The parts that the match scenes share (VariableCourseMatch, QualifyingMatch, the tutorials): the
 // wheelchairs, one builder per obstacle class with the children its script looks up, the in-game
 // windows and the cameras. Each builder takes plain parameters (parent, position, rotation) and lays

@@ -109,7 +109,6 @@ public static partial class Scenes
 		match.Obstacles = courses[0];
 		match.SecondCompetitorObstacles = courses[1];
 		match.StartPoints = startPoints;
-		match.ObstaclePlaces = QualifyingPlaces.Select((z, i) => courses[0][i].transform).ToArray();
 		match.LeftCompetitorFence = leftFence;
 		match.RightCompetitorFence = rightFence;
 		match.PlayersCamera = playerCameras;
