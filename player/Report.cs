@@ -1,5 +1,6 @@
 // The `state` command: the game state, the loaded scenes and what the match reports.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -16,6 +17,9 @@ public static class Report
 		Console.WriteLine("profile: " + gm.ConfigurationFile + ", language " + gm.CurrentLanguage);
 		Console.WriteLine("audio manager playing: " + string.Join(", ", Engine.GameObjects.Where(g => g.name == "AudioManager")
 			.SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name)));
+		foreach (BrightnessContrastEffect e in Engine.GameObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<BrightnessContrastEffect>())
+			.Where(e => e != null && e.GetComponent<Camera>().enabled))
+			Console.WriteLine("camera " + e.name + ": brightness " + e.Brightness.ToString("0.##", CultureInfo.InvariantCulture) + ", contrast " + e.Contrast.ToString("0.##", CultureInfo.InvariantCulture));
 		if (Match != null) Match();
 	}
 }

@@ -79,17 +79,21 @@ public class MenuTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			const string A = "MainMenu/Audio/";
+			const string A = "MainMenu/Audio/", V = "MainMenu/Video/";
 			string output = run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btAudio\n" +
 				"set " + A + "groupMusicVolume/sliderMusicVolume 4\ntoggle " + A + "tgClosedCaptions\nclick " + A + "btAccept\n" +
 				"click MainMenu/Options/btAudio\nset " + A + "groupMusicVolume/sliderMusicVolume 9\nclick " + A + "btCancel\n" +
-				"click MainMenu/Options/btAudio\nscreen\nclick " + A + "btReset\nscreen\n");
+				"click MainMenu/Options/btAudio\nscreen\nclick " + A + "btReset\nscreen\nclick " + A + "btCancel\nclick MainMenu/Options/btVideo\n" +
+				"set " + V + "groupBrightness/sliderBrightness 0.3\nset " + V + "groupContrast/sliderContrast 1.4\nclick " + V + "btAccept\nclick " + V + "btCancel\n" +
+				"click MainMenu/Options/btBack\nclick MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTimingEvent\nclick MainMenu/TimingEvent/btFixedCourse\nwait 7\nstate\n");
 			string saved = File.ReadAllText(Path.Combine(run.DataDir, "profiles", "Guest.data"));
 			Assert.Contains("name=\"MusicVolume\" type=\"System.Single, System.Private.CoreLib\">0.4<", saved);
 			Assert.Contains("name=\"ClosedCaptions\" type=\"System.Boolean, System.Private.CoreLib\">True<", saved);
 			string[] screens = output.Split("[MainMenu/Audio]");
 			Assert.Contains("sliderMusicVolume:  = 4", screens[1]);
 			Assert.Contains("sliderMusicVolume:  = 7", screens[2]);
+			// The match's camera plays with the profile's brightness and contrast.
+			Assert.Contains("camera PlayerCamera: brightness 0.3, contrast 1.4", output);
 		}
 	}
 

@@ -54,13 +54,15 @@ public class QualifyingTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			const string W = "MainMenu/Wheelchair/", P = "MainMenu/QualifyingEventPlayer/groupProfiles/";
-			run.Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset " + W + "groupName/txtName Ana\ntoggle " + W + "groupSex/tgWoman\nclick " + W + "btAccept\n");
+			run.Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset " + W + "groupName/txtName Ana\ntoggle " + W + "groupSex/tgWoman\nclick " + W + "btAccept\n" +
+				"click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btVideo\nset MainMenu/Video/groupBrightness/sliderBrightness 0.3\nset MainMenu/Video/groupContrast/sliderContrast 1.4\nclick MainMenu/Video/btAccept\n");
 
 			// The guest against Ana, who drives the same way on the second controller a second later.
 			string output = run.Play(Qualifying + "click MainMenu/QualifyingEvent/btQualifyingMatchPlayer\nclick " + P + "btChangeProfile\nselect " + P + "lsProfiles 0\n" +
 				"screen\nclick " + P + "btPlay\nwait 8\nscreen\n" + TwoPlayers(Drive, 1.0) + "wait 1\nstate\nscreen\n");
 			Assert.Contains("groupProfiles/btPlay: Play against Ana", output);
 			Assert.Contains("lbPlayer1: Player 1\n  lbPlayer2: Player 2", output);
+			Assert.Contains("camera PlayerCamera1: brightness 0, contrast 1\ncamera PlayerCamera2: brightness 0.3, contrast 1.4", output);
 			Assert.Contains("match: Finished, two players", output);
 			Assert.Contains("player1: ManElectric, Finished, time 00:52", output);
 			Assert.Contains("player2: WomanElectric, Finished, time 00:53", output);

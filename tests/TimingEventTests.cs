@@ -195,16 +195,29 @@ public class TimingEventTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btAudio\ntoggle MainMenu/Audio/tgClosedCaptions\nclick MainMenu/Audio/btAccept\n"
-				+ "click MainMenu/Audio/btCancel\nclick MainMenu/Options/btAids\ntoggle MainMenu/Aids/tgShowHintLines\nclick MainMenu/Aids/btAccept\n");
-			// Captions show from the next start of the game.
-			string output = run.Play(FixedCourse + "axis Vertical 1\nwait 7\nstate\nscreen\n");
+			const string course = ToTimingEvent + "click MainMenu/TimingEvent/btFixedCourse\nwait 4\nscreen\nwait 3\n";
+			// The motor speeds up again after a stop, then Pause > Replay and the same again.
+			const string speedUp = "axis Vertical 1\nwait 5\naxis Vertical 0\nwait 0.5\naxis Vertical 1\nwait 0.5\n";
+			string output = run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btAudio\ntoggle MainMenu/Audio/tgClosedCaptions\nclick MainMenu/Audio/btAccept\n"
+				+ "click MainMenu/Audio/btCancel\nclick MainMenu/Options/btAids\ntoggle MainMenu/Aids/tgShowHintLines\nclick MainMenu/Aids/btAccept\nclick MainMenu/Aids/btCancel\nclick MainMenu/Options/btBack\n"
+				+ course + speedUp + "button Pause\nclick VariableCourseMatch/PauseWindow/btRestart\naxis Vertical 0\nwait 8\n" + speedUp + "screen\n");
+			// Captions show in the run in which they were turned on, and again after a replay.
+			string[] screens = output.Split("[VariableCourseMatch/ClosedCaptions]");
+			Assert.Contains(": [Crowd murmurs]", screens[1]);
+			Assert.Contains("lbLine1: [Motor speeds up]", screens[2]);
+
+			output = run.Play(Guest + course + "axis Vertical 1\nwait 7\nstate\nscreen\n");
 			Assert.Contains("hint lines shown: Hint0", output);
-			Assert.Contains("[Game/ClosedCaptions] ", output);
+			Assert.Contains("[VariableCourseMatch/ClosedCaptions] \n  lbLine1: [Crowd murmurs]", output);
 			Assert.Contains(": [Applause]", output);
 			Assert.Contains("ObstacleAudience1 Audience_3", output);
 			Assert.Contains("EngineSound ElectricWheelchair_1", output);
 			Assert.Contains("spectators: 3 (quality Good)", output);
+
+			// A profile with captions off sees no caption window, though the guest has them on.
+			output = run.Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset MainMenu/Wheelchair/groupName/txtName Bob\nclick MainMenu/Wheelchair/btAccept\n" + course + "screen\n");
+			Assert.Contains("[VariableCourseMatch/InfoWindow]", output);
+			Assert.DoesNotContain("ClosedCaptions", output);
 		}
 	}
 }

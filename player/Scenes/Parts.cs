@@ -514,11 +514,15 @@ public static partial class Scenes
 		return ui;
 	}
 
-	// A camera that follows a wheelchair (its Target and Controller are set by the match control).
-	public static FollowCamera FollowCamera(GameObject parent, string name, Vector3 position)
+	// A camera that follows a wheelchair (its Target and Controller are set by the match control), with the
+	// brightness and contrast of the player it shows (PLAYERCAMERAINDEX, from 1).
+	public static FollowCamera FollowCamera(GameObject parent, string name, Vector3 position, int playerCameraIndex = 1)
 	{
 		GameObject go = Obj(name, parent, position);
 		Add<Camera>(go);
+		BrightnessContrastEffect effect = Add<BrightnessContrastEffect>(go);
+		effect.MyShader = new Shader { name = "BrightnessContrast" };
+		effect.PlayerCameraIndex = playerCameraIndex;
 		FollowCamera camera = Add<FollowCamera>(go);
 		camera.Distance = 3f;
 		camera.Height = 2f;

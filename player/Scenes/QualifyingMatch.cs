@@ -23,6 +23,7 @@ public static partial class Scenes
 	{
 		GameObject root = Obj("QualifyingMatch");
 		Audio(root, "Match_1", "Match_2");
+		Captions(root);
 		Quaternion ahead = Quaternion.identity;
 
 		// The windows come first, so that their scripts start before the match control's.
@@ -88,7 +89,7 @@ public static partial class Scenes
 		FollowCamera[] playerCameras =
 		{
 			FollowCamera(cameras, "PlayerCamera1", startPoints[0].position + new Vector3(0f, 2f, -3f)),
-			FollowCamera(cameras, "PlayerCamera2", startPoints[1].position + new Vector3(0f, 2f, -3f)),
+			FollowCamera(cameras, "PlayerCamera2", startPoints[1].position + new Vector3(0f, 2f, -3f), 2),
 		};
 		playerCameras[0].tag = "MainCamera";
 		GameObject introCamera = Obj("IntroCamera", cameras);

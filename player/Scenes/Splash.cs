@@ -1,5 +1,4 @@
-// The Splash scene: the splash window, and what stays for the whole game (the phrase packages' loader,
-// the closed-caption window).
+// The Splash scene: the splash window, and what stays for the whole game (the phrase packages' loader).
 using System;
 using UnityEngine;
 
@@ -19,8 +18,13 @@ public static partial class Scenes
 		LocalizationPackageLoader loader = Add<LocalizationPackageLoader>(Obj("Localization", game));
 		Set(loader, "localizationPackages", new[] { "Game" });
 		Set(loader, "usedInTheWholeGame", true);
+	}
 
-		BitWindow captions = Window(game, "ClosedCaptions");
+	// The closed-caption window of a scene that plays effects once a profile is chosen: it shows, at its start,
+	// when a player in the match has captions on.
+	static void Captions(GameObject parent)
+	{
+		BitWindow captions = Window(parent, "ClosedCaptions");
 		ClosedCaptionSystem cc = Add<ClosedCaptionSystem>(captions.gameObject);
 		cc.CCLines = new[] { Child<BitLabel>(captions.gameObject, "lbLine1"), Child<BitLabel>(captions.gameObject, "lbLine2"), Child<BitLabel>(captions.gameObject, "lbLine3") };
 	}

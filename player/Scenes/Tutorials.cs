@@ -23,6 +23,7 @@ public static partial class Scenes
 		float[] z = { 0f, 11f, 22f, 33f, 47f, 60f, 71f, 82f, 93f, 104f };
 		GameObject root = Obj("VariableCourseMatchTutorial");
 		Audio(root, "Tutorials");
+		Captions(root);
 		GameObject o = Obj("Obstacles", root);
 		Quaternion ahead = Quaternion.identity;
 		TutorialGameInfo info;
@@ -53,6 +54,7 @@ public static partial class Scenes
 		float[] z = { 0f, 10f, 20f, 31f, 42f, 53f };
 		GameObject root = Obj("QualifyingMatchTutorial");
 		Audio(root, "Tutorials");
+		Captions(root);
 		GameObject o = Obj("Obstacles", root);
 		Quaternion ahead = Quaternion.identity;
 		TutorialGameInfo info;

@@ -60,6 +60,7 @@ public class ClosedCaptionSystem : MonoBehaviour
 		
 		if (currentMessages.Count >= CCLines.Length)
 		{
+			currentMessages[CCLines.Length-1].TimeLeft = 0;
 			currentMessages.RemoveAt(CCLines.Length-1);
 		}
 		
@@ -68,6 +69,7 @@ public class ClosedCaptionSystem : MonoBehaviour
 	
 	public void ClearCCMessages()
 	{
+		currentMessages.ForEach(m => m.TimeLeft = 0);
 		currentMessages.Clear();
 	}
 	
