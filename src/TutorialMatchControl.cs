@@ -97,6 +97,7 @@ public class TutorialMatchControl : MatchControl
 				gameInfo.RestartInfo(0);
 				
 				obstaclesTimers[0].Stop();
+				matchTimers[0].StartTime();
 
 				RestartCamera(1);
 				
@@ -125,6 +126,7 @@ public class TutorialMatchControl : MatchControl
 				break;
 
 			case TutorialMatchStates.Finished:
+				matchTimers[0].Pause();
 				break;
 		}
 	}
@@ -198,6 +200,7 @@ public class TutorialMatchControl : MatchControl
 	public void Resume(bool normalSpeed)
 	{
 		currentTutorial.Resume();
+		matchTimers[0].Resume();
 
 		if (normalSpeed){
 			ChangeState(TutorialMatchStates.Playing);

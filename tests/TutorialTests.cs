@@ -55,17 +55,24 @@ public class TutorialTests
 	public void ATutorialPlaysToItsEndRewindsAndGoesBackToTheMenu()
 	{
 		string output = new PlayerRun().Play(Tutorials + "click MainMenu/Tutorials/btObstacleTutorials\nclick MainMenu/ObstacleTutorials/btCircledCylinder\nwait 0.1\n" +
-			"click " + Course + "Play Bt\nclick " + Course + "Fwd Bt\nclick " + Course + "Fwd Bt\nwait 1\nstate\nwait 2\nstate\nscreen\n" +
-			"click " + Course + "Rwd Bt\nwait 1.1\nstate\nscreen\n" + Exit + "screen\n");
+			"click " + Course + "Play Bt\nclick " + Course + "Fwd Bt\nclick " + Course + "Fwd Bt\nwait 1\nstate\nscreen\nwait 2\nstate\nscreen\nwait 1\nscreen\n" +
+			"click " + Course + "Rwd Bt\nwait 1.1\nstate\nscreen\nclick " + Course + "Fwd Bt\nclick " + Course + "Fwd Bt\nwait 1.5\n" +
+			"click " + Course + "Play Bt\nwait 0.1\nstate\nscreen\n" + Exit + "screen\n");
 		string[] parts = output.Split("state: ");
+		// The course time keeps the tutorial's time: with Fwd, stood at the end, back with Rwd and 00:00 after Restart.
 		Assert.Contains("tutorial: 3 CircledCylinder, Playing, speed 4, time 4.", parts[1]);
+		Assert.Contains("Course Time: 00:04", parts[1]);
 		Assert.Contains("tutorial: 3 CircledCylinder, Finished, speed 4, time 10.", parts[2]);
 		Assert.Contains("wheelchair: 0.00, 28.00; guide lines: none", parts[2]);
 		Assert.Contains("Play Bt: Restart", parts[2]);
+		Assert.Equal(2, parts[2].Split("Course Time: 00:10").Length - 1);
 		// Rewound from the end at twice the speed: back into the last subtitle's time, which shows again.
 		Assert.Contains("tutorial: 3 CircledCylinder, Playing, speed -2, time 7.", parts[3]);
+		Assert.Contains("Course Time: 00:07", parts[3]);
 		Assert.Contains(Info + "Keep the same direction of turn.", parts[3]);
-		Assert.Contains("[MainMenu/ObstacleTutorials]", parts[3]);
+		Assert.Contains("tutorial: 3 CircledCylinder, Paused, speed 0, time 0.00", parts[4]);
+		Assert.Contains("Course Time: 00:00", parts[4]);
+		Assert.Contains("[MainMenu/ObstacleTutorials]", parts[4]);
 	}
 
 	[Fact]
