@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The MainMenu scene's jobs, driven through the player as a user would.
@@ -102,13 +103,18 @@ public class MenuTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			const string L = "MainMenu/Language/";
+			const string L = "MainMenu/Language/", A = "MainMenu/AllOptions/";
 			string output = run.Play(Guest + "click MainMenu/MainMenu/btOptions\nclick MainMenu/Options/btLanguage\n" +
 				"toggle " + L + "groupLanguage/tgSpanish\nclick " + L + "btAccept\nclick " + L + "btCancel\nscreen\n" +
-				"click MainMenu/Options/btLanguage\ntoggle " + L + "groupLanguage/tgEnglish\nclick " + L + "btAccept\nclick " + L + "btCancel\nscreen\n");
+				"click MainMenu/Options/btLanguage\ntoggle " + L + "groupLanguage/tgEnglish\nclick " + L + "btAccept\nclick " + L + "btCancel\nscreen\n" +
+				"click MainMenu/Options/btAllOptions\ntoggle " + A + "groupLanguage/tgSpanish\ntoggle " + A + "groupControls/tgMouse\nclick " + A + "btCancel\nscreen\n" +
+				"click MainMenu/Options/btControls\nscreen\n");
 			string[] screens = output.Split("[MainMenu/Options]");
 			Assert.Contains("btBack: Volver", screens[1]);
 			Assert.Contains("btBack: Back", screens[2]);
+			// Cancel in the all-in-one options window takes back the language and input that its toggles chose.
+			Assert.Contains("btBack: Back", screens[3]);
+			Assert.Contains("groupControls/tgMouse: Mouse [ ]", screens[3]);
 		}
 	}
 
@@ -122,6 +128,20 @@ public class MenuTests
 			Assert.Contains("log: Start", output);
 			Assert.Contains("log: 9", output);
 			Assert.Contains("log: executing", output);
+
+			// AnimationStateTest with two forward clips on one layer: forward plays both at their weights, backward only its own.
+			run.InProcess();
+			AnimationStateTest test = new GameObject("AnimationStateTest").AddComponent<AnimationStateTest>();
+			test.AnimationsPsFwd = new[] { new AnimationParameters { Name = "Push", Weight = 0.7f }, new AnimationParameters { Name = "Lean", Weight = 0.3f } };
+			test.AnimationsPsBwd = new[] { new AnimationParameters { Name = "Back", Weight = 1f } };
+			Input.SetAxis("Vertical", 1f);
+			Engine.Step(0.02f);
+			Assert.Equal((true, 0.7f, true, 0.3f, 0f), (test.animation.IsPlaying("Push"), test.animation["Push"].weight, test.animation.IsPlaying("Lean"), test.animation["Lean"].weight, test.animation["Back"].weight));
+			Input.SetAxis("Vertical", -1f);
+			Engine.Step(0.02f);
+			Input.SetAxis("Vertical", 0f);
+			Assert.Equal((0f, 0f, 1f), (test.animation["Push"].weight, test.animation["Lean"].weight, test.animation["Back"].weight));
+			Object.DestroyImmediate(test.gameObject);
 		}
 	}
 }

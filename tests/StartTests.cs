@@ -26,7 +26,7 @@ public class StartTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string output = run.Play("wait 8\nclick MainMenu/ProfileSelection/btGuest\nclick MainMenu/MainMenu/btPlay\nclick MainMenu/Play/btTimingEvent\n" +
-				"click MainMenu/TimingEvent/btFixedCourse\nwait 0.3\nscreen\nwait 0.3\nscreen\nwait 4\nstate\n");
+				"click MainMenu/TimingEvent/btFixedCourse\nwait 0.3\nscreen\nwait 0.3\nscreen\nwait 5\nstate\n");
 			Assert.Contains("lbLoading: Loading.\n", output);
 			Assert.Contains("lbLoading: Loading...\n", output);
 			Assert.Contains("state: SinglePlayerTimingEvent", output);

@@ -137,4 +137,24 @@ public class TutorialTests
 		}
 		finally { File.Delete(file); }
 	}
+
+	[Fact]
+	public void SubtitlesSortByStartTimeWithEachNextLineAfterItsMainLine()
+	{
+		string file = Path.GetTempFileName();
+		try
+		{
+			File.WriteAllText(file, "<Messages>\n<Message starttime=\"2\">Second</Message>\n<Message starttime=\"2\" usenextline=\"true\">Under it</Message>\n" +
+				"<Message starttime=\"2\" usenextline=\"true\">Also under it</Message>\n<Message starttime=\"0\" usenextline=\"true\" requireslocalization=\"true\">TUT_A</Message>\n" +
+				"<Message starttime=\"0\" requireslocalization=\"true\">TUT_B</Message>\n</Messages>\n");
+			// As the tutorial sorts them: a localised next line goes under its main line whatever their ids.
+			List<TimedMessage> messages = Utils.GetSubtitlesFromXml(file);
+			TimedMessageComparer comparer = new TimedMessageComparer();
+			messages.Sort(comparer);
+			Assert.Equal(new[] { "TUT_B", "TUT_A", "Second" }, messages.Take(3).Select(m => m.Message));
+			// Two next lines of the same time are as one another, whichever is asked first.
+			Assert.Equal((0, 0), (comparer.Compare(messages[3], messages[4]), comparer.Compare(messages[4], messages[3])));
+		}
+		finally { File.Delete(file); }
+	}
 }

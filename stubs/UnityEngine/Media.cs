@@ -99,6 +99,8 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
+		// Blends NAME to TARGETWEIGHT (at once), leaving the other states as they are.
+		public void Blend(string name, float targetWeight) { if (targetWeight > 0f) this[name].enabled = true; this[name].weight = targetWeight; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
 		public void Stop(string name) { this[name].enabled = false; }
 		public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0f; }

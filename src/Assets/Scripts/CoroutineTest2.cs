@@ -58,14 +58,14 @@ public class CoroutineTest2 : MonoBehaviour
 		{
 			for (int i = 0; i < OtherCoroutineValues.Length; i++)
 			{
-				if (i == OtherCoroutineStopValue)
+				if (OtherCoroutineValues[i] == OtherCoroutineStopValue)
 				{
-					print("stop value found: " + i);
+					print("stop value found: " + OtherCoroutineValues[i]);
 					yield break;
 				}
 				
-				print(i);
-				yield return i;
+				print(OtherCoroutineValues[i]);
+				yield return OtherCoroutineValues[i];
 				
 			}
 		}

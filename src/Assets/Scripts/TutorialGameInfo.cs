@@ -130,7 +130,7 @@ public class TutorialGameInfo : GameInfo
 	{
 		if( infoWnd )
 		{
-			infoWnd.ShowPenalization( seconds, PenaltyFlagColor.White );
+			infoWnd.ShowPenalization( seconds, flagColor );
 		}		
 	}
 	

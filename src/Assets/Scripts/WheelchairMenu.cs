@@ -205,7 +205,10 @@ public class WheelchairMenu : AbstractMenuClass
 			GameManager.Instance.GameConfigurations[0] = new GameConfiguration();
 			GameManager.Instance.ConfigurationFile = this.txtName.Text;
 		}
-		this.tempProfile.Name = this.txtName.Text;
+		if (this.txtName.Visible)
+		{
+			this.tempProfile.Name = this.txtName.Text;
+		}
 		GameManager.Instance.GameConfiguration.PlayerProfile = this.tempProfile;
 		if (this.tgPlayBackwards.Value)
 		{

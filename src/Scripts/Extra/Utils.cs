@@ -58,7 +58,7 @@ public class Utils
 			} catch {}
 
 			try {
-				message.GuideLinesIndex = int.Parse(node.Attributes["guidelinesIndex"].Value);
+				message.GuideLinesIndex = int.Parse((node.Attributes["guidelinesIndex"] ?? node.Attributes["guidelinesindex"]).Value);
 			} catch {}
 
 			try {

@@ -54,15 +54,23 @@ public class AnimationStateTest : MonoBehaviour
 		{
 			for (int i = 0; i < AnimationsPsFwd.Length; i++)
 			{
-				animation.CrossFade(AnimationsPsFwd[i].Name);
+				animation.Blend(AnimationsPsFwd[i].Name, AnimationsPsFwd[i].Weight);
+			}
+			for (int i = 0; i < AnimationsPsBwd.Length; i++)
+			{
+				animation.Blend(AnimationsPsBwd[i].Name, 0f);
 			}
 		}
 		
 		if (Input.GetAxis("Vertical") < 0)
 		{
+			for (int i = 0; i < AnimationsPsFwd.Length; i++)
+			{
+				animation.Blend(AnimationsPsFwd[i].Name, 0f);
+			}
 			for (int i = 0; i < AnimationsPsBwd.Length; i++)
 			{
-				animation.CrossFade(AnimationsPsBwd[i].Name);
+				animation.Blend(AnimationsPsBwd[i].Name, AnimationsPsBwd[i].Weight);
 			}
 		}
 	}

@@ -94,7 +94,7 @@ public class LoadingScreen : MonoBehaviour {
 		
 		if(Fade){
 			fadeCompleted = false;
-			StartCoroutine(FadeOut());
+			yield return StartCoroutine(FadeOut());
 		}
 		
 		Destroy(ParentSceneNode);

@@ -51,7 +51,7 @@ public class SplashScreen : MonoBehaviour {
 		
 		if(Fade){
 			fadeCompleted = false;
-			StartCoroutine(FadeOut());
+			yield return StartCoroutine(FadeOut());
 		}
 		
 		Destroy(ParentSceneNode);

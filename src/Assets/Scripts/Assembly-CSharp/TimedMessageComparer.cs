@@ -13,15 +13,15 @@ public class TimedMessageComparer : IComparer<TimedMessage> {
 			return 1;
 		}
 		
-		if(x.RequiresLocalization && y.RequiresLocalization){
+		if(x.RequiresLocalization && y.RequiresLocalization && x.UseNextLine == y.UseNextLine){
 			return string.Compare(x.Message, y.Message);
 		}
 		
-		if(x.UseNextLine){
+		if(x.UseNextLine && !y.UseNextLine){
 			return 1;
 		}
 		
-		if(y.UseNextLine){
+		if(y.UseNextLine && !x.UseNextLine){
 			return -1;
 		}
 		

@@ -23,6 +23,8 @@ public class OptionsMenuScript : AbstractMenuClass
 	private BitToggle tgMouse;
 	
 	private GameConfiguration gameConf;
+	private SystemLanguage backupLanguage;
+	private PlayerInput backupPlayerInput;
 	
 	public override void Start ()
 	{
@@ -67,6 +69,8 @@ public class OptionsMenuScript : AbstractMenuClass
 	public override void ActivateWindow()
 	{
 		gameConf = GameManager.Instance.GameConfiguration;
+		backupLanguage = gameConf.Language;
+		backupPlayerInput = gameConf.playerInput;
 		sliderGameSpeed.Value = gameConf.GameSpeed;
 		sliderControlXaxis.Value = gameConf.ControlXaxisSensitivity;
 		sliderControlYaxis.Value = gameConf.ControlYaxisSensitivity;
@@ -123,6 +127,9 @@ public class OptionsMenuScript : AbstractMenuClass
 
 	private void btCancel_MouseClick(object sender, MouseEventArgs e)
 	{
+		gameConf.Language = backupLanguage;
+		gameConf.playerInput = backupPlayerInput;
+		GameManager.Instance.ReloadLocalizatedText();
 		GoToReturnWindow();
 	}
 	

@@ -681,8 +681,7 @@ public class GameManager
     {
         if (!this.storageManager.FileExists("profiles", configurationFileName) && configurationFileName == "Guest")
         {
-            gameConfigurations[0] = new GameConfiguration();            
-            SaveGameConfiguration(); //Si no existe, lo guardamos por defecto
+            this.storageManager.Save<GameConfiguration>(new GameConfiguration(), "profiles", configurationFileName); //Si no existe, lo guardamos por defecto
         }
 
 		GameConfigurations[playerIndexToLoad-1] = this.storageManager.LoadObject<GameConfiguration>("profiles", configurationFileName);

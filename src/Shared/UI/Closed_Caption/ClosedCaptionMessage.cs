@@ -44,7 +44,8 @@ public class ClosedCaptionMessage : ICloneable
 			RequiresLocalization = RequiresLocalization,
 			TextColor = TextColor,
 			TimeLeft = TimeLeft,
-			LocId = LocId
+			LocId = LocId,
+			allowMultiple = allowMultiple
 		};
 		
 		return ccMsg;
