@@ -2,6 +2,7 @@
 // (JOBS.md 7-9 and 13-15 in this match), then the obstacle rules they rest on.
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class TimingEventTests
@@ -218,6 +219,41 @@ public class TimingEventTests
 			output = run.Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset MainMenu/Wheelchair/groupName/txtName Bob\nclick MainMenu/Wheelchair/btAccept\n" + course + "screen\n");
 			Assert.Contains("[VariableCourseMatch/InfoWindow]", output);
 			Assert.DoesNotContain("ClosedCaptions", output);
+		}
+	}
+
+	// The course aids' pieces, in this process: a guide path hidden at once while it fades in stays hidden; a path of
+	// guide lines lies at the height of the points it is built from; a plane takes the normal it is given.
+	[Fact]
+	public void GuideLinesAndPlanesKeepWhatTheyAreGiven()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			GameObject root = new GameObject("Aids");
+			try
+			{
+				StaticGuideLinesPath guides = Scenes.GuidePath(root, "Guides", Vector3.zero, Vector3.forward, 2f * Vector3.forward, 3f * Vector3.forward);
+				guides.ShowPath(false);
+				guides.Hide(true);
+				for (int i = 0; i < 5; i++) Engine.Step(0.02f);
+				Assert.DoesNotContain(root.GetComponentsInChildren<StaticGuideLine>(), line => line.Visible);
+
+				GameObject prefab = new GameObject("Line");
+				prefab.transform.parent = root.transform;
+				prefab.AddComponent<MeshRenderer>();
+				Material material = new Material((Shader)null);
+				GuideLinesPath lines = new GuideLinesPath(new GuideLine.GuideLinesFactory { StraightLinePrefab = prefab, StraightLineMarkedMaterial = material, StraightLineUnmarkedMaterial = material });
+				lines.Parent = root.transform;
+				lines.ConstructPath(Quaternion.identity, Vector3.zero, new Vector3(0f, 0f, 10f));
+				lines.ConstructPath(Quaternion.identity, new Vector3(0f, 1f, 0f), new Vector3(0f, 2f, 10f));
+				Assert.NotEmpty(lines.Path);
+				Assert.All(lines.Path, line => Assert.Equal(2f, line.Position.y, 3));
+
+				SlalomPlane plane = Scenes.Plane(root, "Plane", Vector3.zero, Vector3.right, 2f);
+				plane.SetNormal(Vector3.back);
+				Assert.Equal(-1f, plane.Evaluate(Vector3.right), 3);
+			}
+			finally { UnityEngine.Object.DestroyImmediate(root); }
 		}
 	}
 }

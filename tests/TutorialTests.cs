@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
+using UnityEngine;
 using Xunit;
 
 // The tutorials (job 12): each from its menu button, their subtitles at their times, the time controls,
@@ -119,6 +121,68 @@ public class TutorialTests
 				foreach (TimedMessage m in Utils.GetSubtitlesFromXml(file))
 					Assert.True(m.RequiresLocalization && ids.Contains(m.Message), language + " lacks " + m.Message + " of " + Path.GetFileName(file));
 		}
+	}
+
+	// The trajectories' own math, in this process: a turning patch ends in its end point's orientation whichever way
+	// it rolls; a patch's and a path's matrix turn as their quaternion does; a looping path wraps a time past its end.
+	[Fact]
+	public void TrajectoriesTurnToTheirEndAndLoopPastIt()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			GameObject root = new GameObject("Trajectories");
+			try
+			{
+				Vector3 position;
+				WheelchairPatch first = Patch(root, Vector3.zero, Quaternion.identity, new Vector3(5f, 0f, 5f), Quaternion.Euler(0f, 90f, 30f));
+				WheelchairPatch second = Patch(root, new Vector3(5f, 0f, 5f), Quaternion.identity, new Vector3(10f, 0f, 0f), Quaternion.Euler(0f, 90f, -30f));
+				foreach (WheelchairPatch patch in new[] { first, second })
+					Assert.True(Quaternion.Angle(patch.Interpolate(2f, out position) * patch.InitialPoint.transform.rotation, patch.FinalPoint.transform.rotation) < 1f);
+
+				TrajectoryPath path = root.AddComponent<TrajectoryPath>();
+				WheelchairTrajectoryPath wheelchairPath = root.AddComponent<WheelchairTrajectoryPath>();
+				path.Patches = wheelchairPath.Patches = new[] { first.gameObject, second.gameObject };
+				path.BuildTrajectory();
+				wheelchairPath.BuildTrajectory();
+				AssertSameRotation(first.Interpolate(1f, out position), first.Interpolate(1f));
+				AssertSameRotation(path.Interpolate(3f, out position), path.Interpolate(3f));
+				AssertSameRotation(wheelchairPath.Interpolate(3f, out position), wheelchairPath.Interpolate(3f));
+
+				path.RepeatLoop = true;
+				Vector3 wrapped;
+				path.Interpolate(6f, out wrapped);
+				path.Interpolate(2f, out position);
+				Assert.True(wrapped == position && position == new Vector3(5f, 0f, 5f), wrapped + " " + position);
+			}
+			finally { UnityEngine.Object.DestroyImmediate(root); }
+		}
+	}
+
+	// A patch of two seconds from FROM to TO, each point with its orientation.
+	static WheelchairPatch Patch(GameObject root, Vector3 from, Quaternion fromRotation, Vector3 to, Quaternion toRotation)
+	{
+		WheelchairPatch patch = new GameObject("Patch").AddComponent<WheelchairPatch>();
+		patch.transform.parent = root.transform;
+		patch.InitialPoint = new GameObject("From");
+		patch.FinalPoint = new GameObject("To");
+		patch.InitialPoint.transform.parent = patch.FinalPoint.transform.parent = patch.transform;
+		patch.InitialPoint.transform.position = from;
+		patch.InitialPoint.transform.rotation = fromRotation;
+		patch.FinalPoint.transform.position = to;
+		patch.FinalPoint.transform.rotation = toRotation;
+		typeof(TrajectoryPatch).GetField("totalTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(patch, 2f);
+		patch.ResetControlPoints();
+		patch.Calculate();
+		return patch;
+	}
+
+	// Each column of the matrix's rotation is the rotated axis.
+	static void AssertSameRotation(Quaternion rotation, Matrix4x4 matrix)
+	{
+		Vector3[] axes = { Vector3.right, Vector3.up, Vector3.forward };
+		for (int column = 0; column < 3; column++)
+			for (int row = 0; row < 3; row++)
+				Assert.Equal((rotation * axes[column])[row], matrix[row, column], 3);
 	}
 
 	[Fact]

@@ -23,7 +23,7 @@ public class Bezier3DRotScript : BezierCurve3DScript
 			if(CurrentRightV != FinalRightV)
 			{
 				//Get the required rotation to correct it, it will be at right angles to the facing
-				rotation = Quaternion.AngleAxis(Vector3.Angle (FinalRightV, CurrentRightV), FinalPoint.transform.forward ) * rotation;
+				rotation = Quaternion.AngleAxis(Vector3.Angle (FinalRightV, CurrentRightV) * Mathf.Sign(Vector3.Dot(Vector3.Cross(CurrentRightV, FinalRightV), FinalPoint.transform.forward)), FinalPoint.transform.forward ) * rotation;
 				rotation.ToAngleAxis(out angle, out axis);
 			}
 
@@ -42,15 +42,15 @@ public class Bezier3DRotScript : BezierCurve3DScript
 		}
 		
 		TempRot[0,0] = 1.0f - 2.0f * NewRotation.y * NewRotation.y - 2.0f * NewRotation.z * NewRotation.z;
-		TempRot[0,1] = 2.0f * NewRotation.x * NewRotation.y + 2.0f * NewRotation.z * NewRotation.w;
-		TempRot[0,2] = 2.0f * NewRotation.x * NewRotation.z - 2.0f * NewRotation.y * NewRotation.w;
+		TempRot[0,1] = 2.0f * NewRotation.x * NewRotation.y - 2.0f * NewRotation.z * NewRotation.w;
+		TempRot[0,2] = 2.0f * NewRotation.x * NewRotation.z + 2.0f * NewRotation.y * NewRotation.w;
 		
-		TempRot[1,0] = 2.0f * NewRotation.x * NewRotation.y - 2.0f * NewRotation.z * NewRotation.w;
+		TempRot[1,0] = 2.0f * NewRotation.x * NewRotation.y + 2.0f * NewRotation.z * NewRotation.w;
 		TempRot[1,1] = 1.0f - 2.0f * NewRotation.x * NewRotation.x - 2.0f * NewRotation.z * NewRotation.z;
-		TempRot[1,2] = 2.0f * NewRotation.y * NewRotation.z + 2.0f * NewRotation.x * NewRotation.w;
+		TempRot[1,2] = 2.0f * NewRotation.y * NewRotation.z - 2.0f * NewRotation.x * NewRotation.w;
 		
-		TempRot[2,0] = 2.0f * NewRotation.x * NewRotation.z + 2.0f * NewRotation.y * NewRotation.w;
-		TempRot[2,1] = 2.0f * NewRotation.y * NewRotation.z - 2.0f * NewRotation.x * NewRotation.w;
+		TempRot[2,0] = 2.0f * NewRotation.x * NewRotation.z - 2.0f * NewRotation.y * NewRotation.w;
+		TempRot[2,1] = 2.0f * NewRotation.y * NewRotation.z + 2.0f * NewRotation.x * NewRotation.w;
 		TempRot[2,2] = 1.0f - 2.0f * NewRotation.x * NewRotation.x - 2.0f * NewRotation.y * NewRotation.y;
 		
 		return TempRot;

@@ -162,7 +162,7 @@ public class GuideLine: IDisposable
 	{
 		get
 		{
-			return myGameObject.transform.localScale.z;
+			return myGameObject.transform.localScale.x;
 		}
 	}
 

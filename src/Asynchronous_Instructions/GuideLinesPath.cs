@@ -82,11 +82,11 @@ public class GuideLinesPath
 	{
 		CleanPath();
 
-		float height = Mathf.Max(InitialPoint.y, FinalPoint.y);
+		float height = Mathf.Max(start.y, end.y);
 
 		currentPosition = InitialPoint = start; 
 		FinalPoint = end;
-		FinalPoint.y = InitialPoint.y = height;
+		FinalPoint.y = InitialPoint.y = currentPosition.y = height;
 		initialDistance = (FinalPoint - InitialPoint).magnitude;
 		//Direction of the first element
 		currentOrientation = startDirection;

@@ -39,6 +39,7 @@ public class SlalomPlane : MonoBehaviour
 
 	public void SetNormal(Vector3 newNormal)
 	{
+		normal = newNormal;
 		Recalculate();
 	}
 	

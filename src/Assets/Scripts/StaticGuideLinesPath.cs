@@ -57,6 +57,7 @@ public class StaticGuideLinesPath : MonoBehaviour
 		{
 			for(int i=0; i<path.Count; i++)
 				path[i].Visible = false;
+			bFading = false;
 		}
 		else if(path.Count>0)
 		{
@@ -78,6 +79,7 @@ public class StaticGuideLinesPath : MonoBehaviour
 	{
 		if(path.Count>0)
 		{
+			path[markedIndex].Marked = false;
 			markedIndex = 0;
 			path[0].Marked = true;
 			elapsedMarkedTime = MarkedTime;

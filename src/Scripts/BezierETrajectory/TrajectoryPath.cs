@@ -37,7 +37,7 @@ public class TrajectoryPath : TrajectoryPatch {
 			TrajectoryPatch patch;
 			for(int i = 0; i < Patches.Length; i++)
 			{
-				patch = Patches[i].GetComponent<TrajectoryPatch>();				
+				patch = Patches[i] ? Patches[i].GetComponent<TrajectoryPatch>() : null;				
 				if(patch != null)
 				{
 					patch.Calculate();
@@ -66,18 +66,18 @@ public class TrajectoryPath : TrajectoryPatch {
 		Vector3 position;
 		Quaternion rotation = Interpolate(time, out position);
 		interpolation[0,0] = 1 - 2 * rotation.y * rotation.y - 2 * rotation.z * rotation.z;
-		interpolation[0,1] = 2 * rotation.x * rotation.y + 2 * rotation.z * rotation.w;
-		interpolation[0,2] = 2 * rotation.x * rotation.z - 2 * rotation.y * rotation.w;
+		interpolation[0,1] = 2 * rotation.x * rotation.y - 2 * rotation.z * rotation.w;
+		interpolation[0,2] = 2 * rotation.x * rotation.z + 2 * rotation.y * rotation.w;
 		interpolation[0,3] = position.x;
 		// row one
-		interpolation[1,0] = 2 * rotation.x * rotation.y - 2 * rotation.z * rotation.w;
+		interpolation[1,0] = 2 * rotation.x * rotation.y + 2 * rotation.z * rotation.w;
 		interpolation[1,1] = 1 - 2 * rotation.x * rotation.x - 2 * rotation.z * rotation.z;
-		interpolation[1,2] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
+		interpolation[1,2] = 2 * rotation.y * rotation.z - 2 * rotation.x * rotation.w;
 		interpolation[1,3] = position.y;
 		//row two
-		interpolation[2,0] = 2 * rotation.x * rotation.z + 2 * rotation.z * rotation.w;
+		interpolation[2,0] = 2 * rotation.x * rotation.z - 2 * rotation.y * rotation.w;
 		interpolation[2,1] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
-		interpolation[2,2] = 1 - 2 * rotation.x * rotation.x + 2 * rotation.y * rotation.y;
+		interpolation[2,2] = 1 - 2 * rotation.x * rotation.x - 2 * rotation.y * rotation.y;
 		interpolation[2,3] = position.z;
 		return interpolation;
 	}
@@ -89,7 +89,7 @@ public class TrajectoryPath : TrajectoryPatch {
 		
 		float localTime = 0;
 		int patchIndex = 0;
-		time = Mathf.Clamp(time, 0, totalTime);
+		time = Mathf.Max(time, 0);
 		if (time >= totalTime) 
 		{
 			if(!RepeatLoop)

@@ -41,7 +41,7 @@ public class WheelchairTrajectoryPath : MonoBehaviour
 			WheelchairPatch patch;
 			for(int i = 0; i < Patches.Length; i++)
 			{
-				patch = Patches[i].GetComponent<WheelchairPatch>();				
+				patch = Patches[i] ? Patches[i].GetComponent<WheelchairPatch>() : null;				
 				if(patch != null)
 				{
 					patch.Calculate();
@@ -61,18 +61,18 @@ public class WheelchairTrajectoryPath : MonoBehaviour
 		Vector3 position;
 		Quaternion rotation = Interpolate(time, out position);
 		interpolation[0,0] = 1 - 2 * rotation.y * rotation.y - 2 * rotation.z * rotation.z;
-		interpolation[0,1] = 2 * rotation.x * rotation.y + 2 * rotation.z * rotation.w;
-		interpolation[0,2] = 2 * rotation.x * rotation.z - 2 * rotation.y * rotation.w;
+		interpolation[0,1] = 2 * rotation.x * rotation.y - 2 * rotation.z * rotation.w;
+		interpolation[0,2] = 2 * rotation.x * rotation.z + 2 * rotation.y * rotation.w;
 		interpolation[0,3] = position.x;
 		// row one
-		interpolation[1,0] = 2 * rotation.x * rotation.y - 2 * rotation.z * rotation.w;
+		interpolation[1,0] = 2 * rotation.x * rotation.y + 2 * rotation.z * rotation.w;
 		interpolation[1,1] = 1 - 2 * rotation.x * rotation.x - 2 * rotation.z * rotation.z;
-		interpolation[1,2] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
+		interpolation[1,2] = 2 * rotation.y * rotation.z - 2 * rotation.x * rotation.w;
 		interpolation[1,3] = position.y;
 		//row two
-		interpolation[2,0] = 2 * rotation.x * rotation.z + 2 * rotation.z * rotation.w;
+		interpolation[2,0] = 2 * rotation.x * rotation.z - 2 * rotation.y * rotation.w;
 		interpolation[2,1] = 2 * rotation.y * rotation.z + 2 * rotation.x * rotation.w;
-		interpolation[2,2] = 1 - 2 * rotation.x * rotation.x + 2 * rotation.y * rotation.y;
+		interpolation[2,2] = 1 - 2 * rotation.x * rotation.x - 2 * rotation.y * rotation.y;
 		interpolation[2,3] = position.z;
 		return interpolation;
 	}
