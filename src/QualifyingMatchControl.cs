@@ -90,8 +90,6 @@ public class QualifyingMatchControl : MatchControl
             GameManager.Instance.PlayFX(EffectTypes.Audience_1, AudienceSources[i]);
         }
 
-        ChangeMatchState(QualifyingMatchStates.Introducing);
-
         this.screenSperator = (ScreenSeparatorScript)UnityEngine.Object.FindObjectOfType(typeof(ScreenSeparatorScript));
 
         this.playersInputReader[0] = GameManager.Instance.GetPlayerInput(1);
@@ -99,6 +97,8 @@ public class QualifyingMatchControl : MatchControl
         {
             this.playersInputReader[1] = GameManager.Instance.GetPlayerInput(2);
         }
+
+        ChangeMatchState(QualifyingMatchStates.Introducing);
     }
 
     // Update is called once per frame
@@ -422,8 +422,8 @@ public class QualifyingMatchControl : MatchControl
             playerCameraRect = this.SecondPlayerCameraRect;
             playerCameraRect.y = -this.SecondPlayerCameraRect.height + 1 - this.SecondPlayerCameraRect.y;
             this.PlayersCamera[1].camera.rect = playerCameraRect;
-            this.PlayersCamera[1].camera.enabled = this.showCpuCamera;
-            this.PlayersCamera[1].gameObject.active = this.showCpuCamera;
+            this.PlayersCamera[1].camera.enabled = true;
+            this.PlayersCamera[1].gameObject.active = true;
             this.PlayersCamera[1].enabled = true;
         }
     }
@@ -658,7 +658,7 @@ public class QualifyingMatchControl : MatchControl
             this.coursesObstacles[obstacleObject.PlayerController.PlayerIndex - 1][o].GetComponent<BaseObstacleObject>().CurrentState ==
             ObstacleHighLevelStates.WrongExecution)
         {
-            this.Disqualify(obstacleObject.PlayerController.PlayerIndex - 1);
+            this.Disqualify(obstacleObject.PlayerController.PlayerIndex);
         }
         else
             if (obstacleObject.CurrentState != ObstacleHighLevelStates.Completed)
@@ -676,7 +676,7 @@ public class QualifyingMatchControl : MatchControl
             this.competitorsCurrentMatchState[obstacleObject.PlayerController.PlayerIndex - 1] != PlayerMatchStates.InsideObstacle)
         {
             this.changeCompetitorState(PlayerMatchStates.InsideObstacle, obstacleObject.PlayerController.PlayerIndex);
-			this.gameInfo.HideGuide(actualObstacleIndexes[0]-1, obstacleObject.PlayerController.PlayerIndex);
+			this.gameInfo.HideGuide(actualObstacleIndexes[obstacleObject.PlayerController.PlayerIndex - 1]-1, obstacleObject.PlayerController.PlayerIndex);
         }
     }
 

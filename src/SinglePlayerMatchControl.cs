@@ -332,6 +332,7 @@ public class SinglePlayerMatchControl : MatchControl
                 break;
 
             case SinglePlayerMatchStates.Disqualified:
+                matchStateTimer.StartTime();
                 matchTimers[0].Pause();
                 obstaclesTimers[0].Pause();
                 PlayerController.ControlledWheelchair.StopWithDelay();
@@ -339,6 +340,7 @@ public class SinglePlayerMatchControl : MatchControl
                 break;
 
             case SinglePlayerMatchStates.Finished:
+                matchStateTimer.StartTime();
                 matchTimers[0].Pause();
                 obstaclesTimers[0].Pause();
                 HighScore highScore = new HighScore(GameManager.Instance.GameConfiguration.Name,

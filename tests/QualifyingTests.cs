@@ -95,6 +95,41 @@ public class QualifyingTests
 		}
 	}
 
+	[Fact]
+	public void StartingTheWrongObstacleDisqualifiesThatPlayer()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			// Left round the zig-zag, then back into the lane across the circled cylinder's line.
+			string output = run.Play(Qualifying + AgainstCpu("VeryEasy") + "axis Vertical 1\nwait 5\naxis Horizontal -1\nwait 0.5\naxis Horizontal 0\nwait 3\naxis Horizontal 1\nwait 0.5\naxis Horizontal 0\nwait 6.3\n"
+				+ "axis Horizontal 1\nwait 0.5\naxis Horizontal 0\nwait 2.2\naxis Horizontal -1\nwait 0.5\naxis Horizontal 0\nwait 2\nstate\nscreen\n");
+			Assert.Contains("match: Finished", output);
+			Assert.Contains("player1: ManElectric, Disqualified", output);
+			Assert.Matches(Window("DisqualifyWindow1", "lbTitle: DISQUALIFIED\n  lbText: You started the wrong obstacle."), output);
+			Assert.DoesNotContain("exception", output);
+		}
+	}
+
+	[Fact]
+	public void WithoutAnIntroCameraTwoPlayersStartEachWithACamera()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			// A scene without the intro camera, two players, the CPU camera option off.
+			GameManager.Instance.LoadGameConfiguration("Guest", 1);
+			GameManager.Instance.LoadGameConfiguration("Guest", 2);
+			QualifyingMatchControl match = QualifyingAITests.Build(GameDifficultyType.Normal, GameManager.GameStates.TwoPlayersQualifyingMatch, m => { m.CameraIntro = null; m.ShowCPUCamera = false; });
+			try
+			{
+				Engine.Step(0.02f);
+				Assert.Equal(QualifyingMatchStates.Starting, match.CurrentMatchState);
+				Assert.True(match.PlayersCamera[0].enabled && match.PlayersCamera[1].enabled);
+				Assert.True(match.PlayersCamera[1].camera.enabled && match.PlayersCamera[1].gameObject.active);
+			}
+			finally { QualifyingAITests.Leave(); }
+		}
+	}
+
 	// A window of the match as `screen` prints it, with its first controls.
 	static string Window(string name, string controls)
 	{
@@ -265,20 +300,21 @@ public class QualifyingAITests
 		}
 	}
 
-	// The qualifying scene, built and woken as Unity loads it, for a match against the CPU at DIFFICULTY.
-	static QualifyingMatchControl Build(GameDifficultyType difficulty)
+	// The qualifying scene, built and woken as Unity loads it, for a match against the CPU at DIFFICULTY
+	// (or in STATE), with SETUP done on the match control before it wakes.
+	internal static QualifyingMatchControl Build(GameDifficultyType difficulty, GameManager.GameStates state = GameManager.GameStates.SinglePlayerQualifyingMatch, Action<QualifyingMatchControl> setup = null)
 	{
 		UnityEngine.Debug.Output = null;
 		GameManager.Instance.Difficulty = difficulty;
 		GameManager.Instance.DifficultyStruct = new GameDifficulty(difficulty);
-		GameManager.Instance.ChangeState(GameManager.GameStates.SinglePlayerQualifyingMatch);
-		Engine.SceneLoader = Scenes.Build;
+		GameManager.Instance.ChangeState(state);
+		Engine.SceneLoader = name => { Scenes.Build(name); if (setup != null) setup(UnityEngine.Object.FindObjectOfType<QualifyingMatchControl>()); };
 		Engine.LoadScene("QualifyingMatch", false);
 		return UnityEngine.Object.FindObjectOfType<QualifyingMatchControl>();
 	}
 
 	// Back to the menus' state (which lets the AI world go) and an empty scene.
-	static void Leave()
+	internal static void Leave()
 	{
 		GameManager.Instance.ChangeState(GameManager.GameStates.MainMenu);
 		Engine.SceneLoader = name => { };

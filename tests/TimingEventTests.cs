@@ -29,7 +29,8 @@ public class TimingEventTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string fixedRun = run.Play(File("fixed-course.txt") + "wait 7.5\nstate\n");
+			// Three seconds after the finish the match is back at the start.
+			string fixedRun = run.Play(File("fixed-course.txt") + "wait 3.5\nstate\n");
 			Assert.Contains("match: Finished, course 01:59", fixedRun);
 			Assert.Contains("ReverseGate (Completed), Finish (Completed)", fixedRun);
 			Assert.Contains("lbName1: Guest\n  lbScore1: 01:59", fixedRun);
@@ -47,9 +48,10 @@ public class TimingEventTests
 	[Fact]
 	public void DisqualificationShowsItsReasonAndTheMatchRestarts()
 	{
-		// After the first 180 square the wheelchair keeps backing into the circled cylinder.
+		// After the first 180 square the wheelchair keeps backing into the circled cylinder; three seconds
+		// later the match is back at the start.
 		string output = Play(CourseUpTo("circled cylinder").Replace("axis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\n", "axis Vertical -1\nwait 13.5\n")
-			+ "screen\nstate\naxis Vertical 0\nwait 7.5\nstate\nscreen\n");
+			+ "screen\nstate\naxis Vertical 0\nwait 3.5\nstate\nscreen\n");
 		Assert.Contains("[VariableCourseMatch/DisqualifyWindow] \n  lbTitle: DISQUALIFIED\n  lbText: You did not move in the direction of travel between obstacles.", output);
 		Assert.Contains("match: Disqualified", output);
 		string after = output.Substring(output.LastIndexOf("state:"));
@@ -218,6 +220,28 @@ public class TimingEventTests
 			output = run.Play("wait 8\nclick MainMenu/ProfileSelection/btNewProfile\nset MainMenu/Wheelchair/groupName/txtName Bob\nclick MainMenu/Wheelchair/btAccept\n" + course + "screen\n");
 			Assert.Contains("[VariableCourseMatch/InfoWindow]", output);
 			Assert.DoesNotContain("ClosedCaptions", output);
+		}
+	}
+
+	[Fact]
+	public void FollowCameraGivesItsSnapBackAfterAChangeOfTarget()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			UnityEngine.GameObject first = new UnityEngine.GameObject("First"), second = new UnityEngine.GameObject("Second");
+			first.transform.position = new UnityEngine.Vector3(0f, 0f, 5f);
+			second.transform.position = new UnityEngine.Vector3(3f, 0f, 5f);
+			UnityEngine.GameObject go = new UnityEngine.GameObject("Camera");
+			go.AddComponent<UnityEngine.Camera>();
+			FollowCamera camera = go.AddComponent<FollowCamera>();
+			camera.Target = first.transform;
+			// Snapped while the look turns to the new target, then as it was.
+			camera.ChangeTarget(second.transform, true, true);
+			Assert.True(camera.SnapOrientation);
+			for (int i = 0; i < 500; i++) UnityEngine.Engine.Step(0.02f);
+			Assert.False(camera.SnapOrientation);
+			foreach (UnityEngine.GameObject o in new[] { first, second, go }) UnityEngine.Object.Destroy(o);
+			UnityEngine.Engine.Step(0.02f);
 		}
 	}
 }

@@ -248,7 +248,7 @@ public abstract class MatchControl : MonoBehaviour
 		if(obstacleObject != coursesObstacles[playerIndex - 1][actualObstacleIndexes[playerIndex - 1]])
 		{
 			print("Player started obstacle that is not wich must to be started");
-			Disqualify(playerIndex-1, GameManager.Instance.GetLocalizedText("DISQUALIFIED_STARTED_WRONG_OBSTACLE"));
+			Disqualify(playerIndex, GameManager.Instance.GetLocalizedText("DISQUALIFIED_STARTED_WRONG_OBSTACLE"));
 			return false;
 		}
 		

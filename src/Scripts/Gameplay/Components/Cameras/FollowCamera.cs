@@ -120,7 +120,7 @@ public class FollowCamera : MonoBehaviour {
 			ApplyPositionDamping(Time.deltaTime);
 			ApplyOrientationDamping(Time.deltaTime);
 		}
-		LookAtTarget(Time.fixedDeltaTime);
+		LookAtTarget(Time.deltaTime);
 	}
 
 	private void FixedUpdate() {
@@ -147,7 +147,7 @@ public class FollowCamera : MonoBehaviour {
 	public void ChangeTarget(Transform newTarget, bool snapOrientation, bool unSnapAfterChanged) {
 		lookPosition = Target.position;
 		Target = newTarget;
-		_previousSnap = snapOrientation;
+		_previousSnap = this.snapOrientation;
 		this.snapOrientation = snapOrientation;
 		transform.rotation = newTarget.rotation;
 		this.unSnapAfterChanged = unSnapAfterChanged;
