@@ -1,7 +1,9 @@
 // The timing event (VariableCourseMatch) driven from the menus through the player: the jobs first
 // (JOBS.md 7-9 and 13-15 in this match), then the obstacle rules they rest on.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class TimingEventTests
@@ -143,6 +145,58 @@ public class TimingEventTests
 			// Off the side of the ramp.
 			string ramp = run.Play(CourseUpTo("ramp") + "axis Vertical 1\nwait 2.9\naxis Horizontal 1\nwait 1\nscreen\n");
 			Assert.Contains("lbText: You fell off the platform.", ramp);
+		}
+	}
+
+	[Fact]
+	public void TheD2RampDoneKeepsItsPhysicsAndBoxesQuietAndStartsAfreshOnReplay()
+	{
+		// Off the done D2 ramp and at once back onto it at a slant, a wheel into a drop box: no penalty, and
+		// the physics stay on while the wheelchair stands on it. After a replay the ramp starts from its start.
+		string course = File("d2-course.txt");
+		string toRamp = course.Substring(0, course.IndexOf("# ramp"));
+		string output = Play(toRamp + "axis Vertical 1\nwait 7.2\naxis Vertical 0\nwait 0.5\naxis Horizontal -1\nwait 0.17\naxis Horizontal 0\naxis Vertical -1\nwait 2.5\naxis Vertical 0\nwait 4\nstate\n"
+			+ "button Pause\nclick VariableCourseMatch/PauseWindow/btRestart\n" + toRamp.Substring(toRamp.IndexOf("axis Vertical 1")) + "axis Vertical 1\nwait 3\nstate\n");
+		string[] states = output.Split(new[] { "state: " }, StringSplitOptions.None);
+		Assert.Contains("RampD2 (Completed)", states[1]);
+		Assert.Contains("penalties 0 s", states[1]);
+		Assert.DoesNotContain("Physics disabled", states[0]);
+		Assert.Contains("*RampD2 (DoingObstacle)", states[2]);
+	}
+
+	[Fact]
+	public void ALineTellsOfAWheelchairOnceAndTheWheelchairBacksUnderPhysics()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			UnityEngine.Debug.Output = null;
+			try
+			{
+				// A line that looks at all its hits: nothing on it, then a wheelchair backing along it under
+				// physics (as on a ramp), each of whose parts on it it tells of once.
+				TriggerLine line = Scenes.Line(new GameObject("Lines"), "Line", new Vector3(-2f, 0f, 0f), new Vector3(2f, 0f, 0f));
+				line.RaycastAll = true;
+				List<string> told = new List<string>();
+				line.OnCollide += (sender, collided) => told.Add(collided.name);
+				Collider[] hits;
+				Assert.False(line.CheckAllNow(out hits));
+				Wheelchair chair = Scenes.WheelchairBody<Wheelchair>("Chair", null, new Vector3(-1f, 0f, 0f), Quaternion.Euler(0f, 90f, 0f));
+				Engine.Step(0.02f);
+				chair.rigidbody.isKinematic = false;
+				for (int i = 0; i < 10; i++)
+				{
+					chair.MoveBack(1f, 0.02f);
+					Engine.Step(0.02f);
+				}
+				Assert.Equal(new[] { "Body", "RearLeftWheel", "RearRightWheel" }, told);
+				Assert.Equal(-1.2f, chair.transform.position.x, 2);
+			}
+			finally
+			{
+				Engine.SceneLoader = name => { };
+				Engine.LoadScene("Empty", false);
+				UnityEngine.Debug.Output = Console.Out;
+			}
 		}
 	}
 

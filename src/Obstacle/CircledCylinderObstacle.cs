@@ -173,6 +173,8 @@ public class CircledCylinderObstacle : BaseObstacleObject
         switch (newState)
         {
             case ObstacleHighLevelStates.DoingObstacle:
+                _startLine = null;
+                _rotationEstablished = false;
                 obstacleStartedNotification();
                 break;
             case ObstacleHighLevelStates.Completed:

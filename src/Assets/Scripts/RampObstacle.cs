@@ -305,6 +305,9 @@ public class RampObstacle : BaseObstacleObject
     {
         base.OnTriggerEnter(other);
 
+        if (other.gameObject.tag != "Player")
+            return;
+
         if (currentState == ObstacleHighLevelStates.Inside)
             wheelChairMassCenter = wheelChair.CenterOfMass;
 

@@ -151,6 +151,9 @@ public class RampObstacleD2 : BaseObstacleObject
     {
         base.OnTriggerEnter(other);
 
+        if (other.gameObject.tag != "Player")
+            return;
+
         activatePhysics();
         setCamera();
     }
@@ -181,6 +184,7 @@ public class RampObstacleD2 : BaseObstacleObject
                 enableAllDelimiters();
                 currentEvaluation = previousEvaluation = EnterRampPlane.Evaluate(wheelChair.transform.position);
                 inBounds = false;
+                straightZonePassed = turningZonePassed = false;
                 break;
             case ObstacleHighLevelStates.DoingObstacle:
                 obstacleStartedNotification();
@@ -197,6 +201,7 @@ public class RampObstacleD2 : BaseObstacleObject
 
     private void activatePhysics()
     {
+        StopAllCoroutines();
         disablePhysics = false;
         entrancePosition = wheelChair.transform.position;
         wheelChair.rigidbody.useGravity = true;

@@ -64,7 +64,7 @@ public class ObstaclePenalizationBox : MonoBehaviour {
     //Si la rueda esta en fuera y no estaba como fuera avisar
     void OnTriggerEnter(Collider collider)
     {
-        if (System.Array.Exists(wheels, e => e == collider.gameObject) && !insideWheels.Contains(collider.gameObject))
+        if (isEnabled && System.Array.Exists(wheels, e => e == collider.gameObject) && !insideWheels.Contains(collider.gameObject))
         {
             insideWheels.Add(collider.gameObject);
 			penalize();

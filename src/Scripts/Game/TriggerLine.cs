@@ -60,7 +60,7 @@ public class TriggerLine : MonoBehaviour
 
 			for(int i=0; i<hits.Length; i++)
 			{
-				if (!((IList)_newHits).Contains(hits[i])) {
+				if (!Array.Exists(_newHits, h => h.collider == hits[i].collider)) {
 					
 					raiseCollisionNotification(hits[i].collider);
 					
@@ -117,7 +117,7 @@ public class TriggerLine : MonoBehaviour
 			(Point2.transform.position - Point1.transform.position).normalized,
 			Vector3.Distance(Point1.transform.position, Point2.transform.position),
 			layerToCheckHit);
-		if (hitsNow != null) {
+		if (hitsNow != null && hitsNow.Length > 0) {
 			collidingObjects = new Collider[hitsNow.Length];
 			for (int i=0; i<hitsNow.Length; i++) {
 				collidingObjects[i] = hitsNow[i].collider;

@@ -576,7 +576,7 @@ public class Wheelchair : MonoBehaviour
 
     public void MoveBack(float speed, float elapsedTime)
     {
-        CurrentSpeed = speed;
+        CurrentSpeed = -speed;
 
         if (rigidbody.isKinematic)
         {

@@ -129,6 +129,7 @@ public abstract class SquareBaseObstacle : BaseObstacleObject
 					{
 						print("Disqualified, all wheels have crossed exit plane before doing rotation.");
 						disqualified(GameManager.Instance.GetLocalizedText("DISQUALIFIED_SQUARE_NO_ROTATION_DONE"));
+						return;
 					}
 
 					// Check all wheels from rear going out
