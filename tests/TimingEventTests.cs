@@ -124,7 +124,7 @@ public class TimingEventTests
 		string output = Play(FixedCourse + "axis Vertical 1\nwait 12\naxis Vertical 0\nwait 1\nscreen\naxis Vertical -1\nwait 6.6\naxis Vertical 0\nwait 1\nscreen\n"
 			+ "axis Vertical 1\nwait 1.78\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\naxis Vertical -1\nwait 5.5\naxis Vertical 0\nwait 1\naxis Horizontal 1\nwait 2\naxis Horizontal 0\nstate\n");
 		Assert.Contains("Penalization Time Plus: + 12", output);
-		Assert.Contains("Bottom Subinfo text lbl: All the wheels left the square.", output);
+		Assert.Contains("Bottom Subinfo text lbl: You left the square without turning.", output);
 		string retried = output.Substring(output.LastIndexOf("[VariableCourseMatch/InfoWindow]"));
 		Assert.DoesNotContain("Bottom Subinfo", retried);
 		Assert.Contains("Square180A (Completed), *CircledCylinder", retried);
