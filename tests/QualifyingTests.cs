@@ -95,6 +95,19 @@ public class QualifyingTests
 		}
 	}
 
+	[Fact]
+	public void ANavigationTestInTheMenusLeavesTheCpuItsWorld()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			// The test behaviour looks for the AI world where there is none; the match after it still has one.
+			string output = run.Play(Qualifying.Replace("btGuest\n", "btGuest\nadd NavigationTest2\nwait 0.1\n") + AgainstCpu("VeryHard") + "axis Vertical 1\nwait 5\nstate\n");
+			Assert.Matches("cpu: Cpu(Man|Woman), InsideObstacle, time 00:01, obstacle 1/6 Start \\(FinishingObstacle\\)", output);
+			Assert.Contains("cpu path: 32 waypoints", output);
+			Assert.DoesNotContain("TypeInitializationException", output);
+		}
+	}
+
 	// A window of the match as `screen` prints it, with its first controls.
 	static string Window(string name, string controls)
 	{
@@ -182,6 +195,21 @@ public class QualifyingAITests
 				Assert.DoesNotContain(best, w => w.transform.parent.name == "RouteWide");
 				Assert.Equal(new[] { "ZigZag", "CircledCylinder" }, worst.Where(w => w.transform.parent.name == "RouteWide").Select(w => w.transform.parent.parent.name).Distinct());
 				Assert.True(Length(best) < Length(worst) - 2f, Length(best) + " " + Length(worst));
+
+				// A tree searched again, and one made without nodes on a lane with a way back over the start
+				// line, find the same way; joined with an empty path it stays as it is.
+				Waypoint start = match.GetObstacle(2, 0).StartObstacleWaypoint, finish = match.GetObstacle(2, 5).FinishObstacleWaypoint;
+				DijkstraSearchAlgorithm<MinimumSearchComparer> again = new DijkstraSearchAlgorithm<MinimumSearchComparer>(start, AIWorld.Instance.Waypoints);
+				again.Search();
+				again.Search();
+				Assert.Equal(best, Waypoints(again.GetPath(finish)));
+				Waypoint overTheLine = match.GetObstacle(2, 0).FinishObstacleWaypoint;
+				overTheLine.Connections.Add(new Connection(overTheLine, start, ConnectionType.Normal, true, 0f));
+				DijkstraSearchAlgorithm<MinimumSearchComparer> bare = new DijkstraSearchAlgorithm<MinimumSearchComparer>();
+				bare.Source = start;
+				bare.Search();
+				Assert.Equal(best, Waypoints(bare.GetPath(finish)));
+				Assert.Equal(best, Waypoints(SlalomPath.Combine(again.GetPath(finish), new SlalomPath(new List<Connection>()))));
 			}
 			finally { Leave(); }
 		}
@@ -207,10 +235,12 @@ public class QualifyingAITests
 					Assert.Same(start, path.First());
 					Assert.Same(finish, path.Last());
 				}
-				// From the start it is the shortest way, as the minimum tree's.
+				// From the start it is the shortest way, as the minimum tree's; at the finish the estimate is
+				// the way's length, nothing more to go.
 				astar.SetSource(match.GetObstacle(2, 0).StartObstacleWaypoint, true);
 				GameManager.Instance.Difficulty = GameDifficultyType.VeryHard;
 				Assert.Equal(Length(Waypoints(AIWorld.Instance.GetPath())), Length(Waypoints(astar.GetPath())), 3);
+				Assert.Equal(Length(Waypoints(astar.GetPath())), astar.GetCost(finish.GetInstanceID()), 3);
 
 				// Normal: the maximum tree's way up to an obstacle, then A* on to the finish.
 				GameManager.Instance.Difficulty = GameDifficultyType.Normal;
@@ -260,6 +290,43 @@ public class QualifyingAITests
 				force = steering.CalculateForward();
 				Assert.Equal("Tight2", path.CurrentWaypoint().name);
 				Assert.True(force.x > 0f, force.ToString());
+			}
+			finally { Leave(); }
+		}
+	}
+
+	[Fact]
+	public void AheadAndBehindAreTheWheelchairsOwn()
+	{
+		using (new PlayerRun().InProcess())
+		{
+			QualifyingMatchControl match = Build(GameDifficultyType.VeryHard);
+			try
+			{
+				Engine.Step(0.02f);
+				GameObject cpu = match.GetWheelchair(2);
+				SlalomSteeringBehavioursComponent steering = cpu.GetComponent<SlalomSteeringBehavioursComponent>();
+
+				// On the zig-zag's start waypoint: the nearest waypoints ahead and behind, facing on and turned round.
+				Vector3 at = match.GetObstacle(2, 1).StartObstacleWaypoint.transform.position;
+				cpu.transform.position = at;
+				foreach (float heading in new[] { 0f, 180f })
+				{
+					cpu.transform.rotation = Quaternion.Euler(0f, heading, 0f);
+					float ahead = heading == 0f ? 1f : -1f;
+					Assert.True((AIWorld.Instance.NearestForwardWaypoint(cpu).transform.position.z - at.z) * ahead > 0f, "ahead, heading " + heading);
+					Assert.True((AIWorld.Instance.NearestBackwardWaypoint(cpu).transform.position.z - at.z) * ahead < 0f, "behind, heading " + heading);
+				}
+
+				// The circled cylinder ahead on the right, then behind on the right: both push the wheelchair left.
+				Vector3 cylinder = ((CircledCylinderAtan)match.GetObstacle(2, 2)).CylinderPosition.position;
+				cpu.transform.rotation = Quaternion.identity;
+				cpu.transform.position = cylinder + new Vector3(-0.4f, 0f, -0.6f);
+				Vector3 force = steering.ForwardObstacleAvoidance();
+				Assert.True(force.x < -0.5f && force.z < 0f, force.ToString());
+				cpu.transform.position = cylinder + new Vector3(-0.4f, 0f, 0.6f);
+				force = steering.BackwardObstacleAvoidance();
+				Assert.True(force.x < -0.5f, force.ToString());
 			}
 			finally { Leave(); }
 		}

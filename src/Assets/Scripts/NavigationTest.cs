@@ -40,6 +40,9 @@ public class NavigationTest : MonoBehaviour
 
 	void LateUpdate ()
 	{
+		if (!behaviours)
+			return;
+
 		steering = behaviours.CalculateForward(Time.deltaTime);
 
 		float throttle = Mathf.Clamp(steering.magnitude, 0.0f, chair.MaxForwardSpeed);

@@ -18,6 +18,6 @@ public class EuclideanDistanceHeuristic : Heuristic {
 	}
 
 	public override float GetEstimatedCost( Waypoint wp ) {
-		return (((AStarSearchAlgorithm<EuclideanDistanceHeuristic>)search).Destination.transform.position - search.Source.transform.position).magnitude;
+		return (((AStarSearchAlgorithm<EuclideanDistanceHeuristic>)search).Destination.transform.position - wp.transform.position).magnitude;
 	}
 }

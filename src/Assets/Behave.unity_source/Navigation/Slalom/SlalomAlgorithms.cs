@@ -72,6 +72,9 @@ public class DijkstraSearchAlgorithm<T> : SearchAlgorithm where T : SearchCompar
 	}
 
 	public override bool Search() {
+		shortestPath.Clear();
+		frontier.Clear();
+
 		int startTime, endTime;
 		startTime = System.Environment.TickCount;
 
@@ -81,6 +84,7 @@ public class DijkstraSearchAlgorithm<T> : SearchAlgorithm where T : SearchCompar
 		Connection shortestConn = new Connection( source, source, ConnectionType.Normal, true, 0.0f );
 		frontier[source.GetInstanceID()] = shortestConn;
 		shortestPath[source.GetInstanceID()] = shortestConn;
+		costs[source.GetInstanceID()] = 0.0f;
 
 		foreach (Connection conn in source.Connections) {
 			frontier.Add( conn.To.GetInstanceID(), conn );
@@ -128,6 +132,9 @@ public class DijkstraSearchAlgorithm<T> : SearchAlgorithm where T : SearchCompar
     }
 
 	public override SlalomPath GetPath( Waypoint destination ) {
+		if (!shortestPath.ContainsKey( destination.GetInstanceID() )) {
+			return new SlalomPath( new List<Connection>() );
+		}
 		List<Connection> pathConns = getConnections( destination, new List<Connection>() );
 		return new SlalomPath( pathConns );
 	}

@@ -128,7 +128,7 @@ public class SlalomPath : ICloneable {
 		}
 
 		Waypoint lastWaypoint = waypoints[waypoints.Count - 1];
-		Waypoint firstWaypoint = pathToCombine.waypoints[0];
+		Waypoint firstWaypoint = null;
 		int waypointIndex = Mathf.Min( waypoints.Count, pathToCombine.waypoints.Count );
 		bool nodeFound = false;
 		for (int i = 0; i < waypointIndex; i++) {
@@ -141,7 +141,7 @@ public class SlalomPath : ICloneable {
 		}
         if (!nodeFound && waypointIndex < pathToCombine.waypoints.Count) {
 			for (int i = waypointIndex; i <= (pathToCombine.waypoints.Count - 1); i++) {
-				if (lastWaypoint != firstWaypoint) {
+				if (lastWaypoint != pathToCombine.waypoints[i]) {
 					waypointIndex = i;
 					firstWaypoint = pathToCombine.waypoints[i];
 					nodeFound = true;

@@ -203,7 +203,7 @@ public class SlalomSteeringBehaviours {
 			if (closestObstacle != null) {
                 Debug.Log( "Obstacle local: " + obstacleLocalPos.ToString() );
 				Vector3 localSteeringForce = Vector3.zero;
-				float multiplier = 1.0f + (1.0f + vehicle.MaxForwardSpeed - obstacleLocalPos.x) / (1.0f + vehicle.MaxForwardSpeed);
+				float multiplier = 1.0f + (1.0f + vehicle.MaxForwardSpeed - obstacleLocalPos.z) / (1.0f + vehicle.MaxForwardSpeed);
 				localSteeringForce.z = -obstacleLocalPos.z * BrakingWeight;
 				localSteeringForce.x = (closestObstacle.Size - obstacleLocalPos.x) * multiplier;
 				Vector3 steeringForce = vehicle.transform.TransformDirection( localSteeringForce );

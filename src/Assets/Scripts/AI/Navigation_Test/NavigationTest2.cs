@@ -50,6 +50,17 @@ public class NavigationTest2 : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		MatchControl mControl = FindObjectOfType(typeof(MatchControl)) as MatchControl;
+
+		if (mControl)
+		{
+			mControl.OnStartMatch -= new GameNotification(OnMatch_Started);
+			mControl.OnFinishMatch -= new GameNotification(OnMatch_Finished);
+		}
+	}
+
 	protected void Start ()
 	{
 		if (!gameObject.active)
@@ -184,6 +195,8 @@ public class NavigationTest2 : MonoBehaviour
 			return;
 		}
 		
+		wheelchair = GetComponent<Wheelchair>();
+		
 		WheelchairController player1 = this.GetComponent<WheelchairController>();
 		
 		if (player1)
@@ -191,8 +204,6 @@ public class NavigationTest2 : MonoBehaviour
 			player1.ControlledWheelchair = wheelchair;
 			player1.enabled = false;
 		}
-		
-		wheelchair = GetComponent<Wheelchair>();
 		
 		wheelchair.MaxForwardSpeed = WheelchairController.kilometerHour2MeterSeconds(DebugMaxSpeed);
 		wheelchair.MaxBackwardSpeed = wheelchair.MaxForwardSpeed * 0.5f;

@@ -31,7 +31,7 @@ public partial class AISphereObstacle : AIObstacle
 	#region Monobehaviour
 	void OnDrawGizmos ()
 	{
-		Gizmos.DrawWireSphere (center, radius);
+		Gizmos.DrawWireSphere (Center, radius);
 	}
 	#endregion
 }

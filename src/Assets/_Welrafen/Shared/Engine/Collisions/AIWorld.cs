@@ -21,11 +21,6 @@ public class AIWorld
 	{
 		initWorld ();
 	}
-
-    static AIWorld()
-    {
-        instance = new AIWorld();
-    }
 	#endregion
 
 	#region Singleton
@@ -177,7 +172,7 @@ public class AIWorld
 		int nearest = -1;
 		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
         {
-            if(obj.transform.TransformPoint(waypoints[tmpwp].transform.position).z > 0)
+            if(obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z > 0)
             {
                 aux = waypoints[tmpwp].Distance(obj);
                 if (aux < minDist)
@@ -201,7 +196,7 @@ public class AIWorld
         int nearest = -1;
         for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
         {
-            if (obj.transform.TransformPoint(waypoints[tmpwp].transform.position).z < 0)
+            if (obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z < 0)
             {
                 aux = waypoints[tmpwp].Distance(obj);
                 if (aux < minDist)

@@ -431,7 +431,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                     float multiplier = 1f + (vehicle.MaxForwardSpeed - localPosObstacle.x)/ vehicle.MaxForwardSpeed;
 
                     brakingForce.z += (-localPosObstacle.z) * BrakingWeight;
-                    brakingForce.x += (-steeringForceObjects.x) * multiplier;
+                    brakingForce.x += (-localPosObstacle.x) * multiplier;
 
                     if (localPosObstacle.magnitude < distance)
                     {
@@ -540,7 +540,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                     float multiplier = 1f + (vehicle.MaxForwardSpeed - localPosObstacle.x) / vehicle.MaxForwardSpeed;
 
                     brakingForce.z += (-localPosObstacle.z) * BrakingWeight;
-                    brakingForce.x += (-steeringForceObjects.x) * multiplier;
+                    brakingForce.x += (-localPosObstacle.x) * multiplier;
 
                     if (localPosObstacle.magnitude < distance)
                     {
@@ -631,6 +631,8 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         if (diff.sqrMagnitude < WaypointSqDistance)
         {
             Debug.Log("Arrive at waypoint");
+            if (path.Finished())
+                notifyArrival();
             path.SetNextWaypoint();
         }
 
@@ -666,6 +668,8 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         if (diff.sqrMagnitude < WaypointSqDistance)
         {
             Debug.Log("Arrive at waypoint");
+            if (path.Finished())
+                notifyArrival();
             path.SetNextWaypoint();
         }
 
