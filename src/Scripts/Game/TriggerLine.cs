@@ -13,10 +13,10 @@ public class TriggerLine : MonoBehaviour
 	private bool hittingSomething = false;
 	public bool NotifyEveryNewHit = false;
 	private RaycastHit hit;
-	private RaycastHit _hit;
+	private RaycastHit _previousHit;
 	private RaycastHit[] hits = new RaycastHit[0];
 	
-	private RaycastHit[] _newHits;
+	private RaycastHit[] _previousHits;
 	
 	void Start() {
 	}
@@ -42,8 +42,8 @@ public class TriggerLine : MonoBehaviour
 	
 	void checkLayerHits()
 	{
-		_newHits = new RaycastHit[hits.Length];
-		hits.CopyTo(_newHits, 0);
+		_previousHits = new RaycastHit[hits.Length];
+		hits.CopyTo(_previousHits, 0);
 
 		hits = Physics.RaycastAll(
 			Point1.transform.position,
@@ -60,7 +60,7 @@ public class TriggerLine : MonoBehaviour
 
 			for(int i=0; i<hits.Length; i++)
 			{
-				if (!Array.Exists(_newHits, h => h.collider == hits[i].collider)) {
+				if (!Array.Exists(_previousHits, h => h.collider == hits[i].collider)) {
 					
 					raiseCollisionNotification(hits[i].collider);
 					
@@ -75,7 +75,7 @@ public class TriggerLine : MonoBehaviour
 	
 	void checkLayerHit ()
 	{
-		_hit = hit;
+		_previousHit = hit;
 		if (Physics.Raycast(Point1.transform.position,
 		                   (Point2.transform.position - Point1.transform.position).normalized,
 		                   out hit,
@@ -88,7 +88,7 @@ public class TriggerLine : MonoBehaviour
 				raiseCollisionNotification(hit.collider);
 				
 			}
-			else if (_hit.collider != hit.collider && NotifyEveryNewHit)
+			else if (_previousHit.collider != hit.collider && NotifyEveryNewHit)
 			{
 				
 				raiseCollisionNotification(hit.collider);
