@@ -16,14 +16,14 @@ public class Bezier3DRotScript : BezierCurve3DScript
 			rotation = Quaternion.FromToRotation(InitialPoint.transform.rotation * Vector3.forward, FinalPoint.transform.rotation * Vector3.forward);
 			rotation.ToAngleAxis(out angle, out axis);
 
-			Vector3 FinalRightV = FinalPoint.transform.rotation * Vector3.up;
-			Vector3 CurrentRightV = rotation * InitialPoint.transform.rotation * Vector3.up;
+			Vector3 FinalUpV = FinalPoint.transform.rotation * Vector3.up;
+			Vector3 CurrentUpV = rotation * InitialPoint.transform.rotation * Vector3.up;
 
 			/* find the circumstances under which this matches the desired final orientation */
-			if(CurrentRightV != FinalRightV)
+			if(CurrentUpV != FinalUpV)
 			{
 				//Get the required rotation to correct it, it will be at right angles to the facing
-				rotation = Quaternion.AngleAxis(Vector3.Angle (FinalRightV, CurrentRightV) * Mathf.Sign(Vector3.Dot(Vector3.Cross(CurrentRightV, FinalRightV), FinalPoint.transform.forward)), FinalPoint.transform.forward ) * rotation;
+				rotation = Quaternion.AngleAxis(Vector3.Angle (FinalUpV, CurrentUpV) * Mathf.Sign(Vector3.Dot(Vector3.Cross(CurrentUpV, FinalUpV), FinalPoint.transform.forward)), FinalPoint.transform.forward ) * rotation;
 				rotation.ToAngleAxis(out angle, out axis);
 			}
 

@@ -42,11 +42,11 @@ public class BezierCurve3DScript : BezierCurveScript
 	public override Quaternion Interpolate (float time, out Vector3 position)
 	{
 		position = Vector3.zero;
-		Quaternion tempMatrix = Quaternion.identity;
+		Quaternion tempRotation = Quaternion.identity;
 		if(init) {
 			position = this.curve.Interpolate(time);
 		}
 		
-		return tempMatrix;
+		return tempRotation;
 	}
 }
