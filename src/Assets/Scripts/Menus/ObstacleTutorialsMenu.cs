@@ -53,63 +53,63 @@ public class ObstacleTutorialsMenu : AbstractMenuClass
 	private void bt180Square_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 2;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.Square180;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void bt360Square_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 6;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.Square360;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btCircledCylinder_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 3;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.CircledCylinder;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btEightFigure_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 5;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.EightFigure;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btPlatform_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 8;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.Ramp;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btReverseGate_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 9;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.ReverseGate;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btStart_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 1;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.StartLine;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btFinish_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 10;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.FinishLine;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btZigZag_MouseClick(object sender, MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 1;
+		GameManager.Instance.SelectedTutorial = (int)QualifyingTutorials.ZigZag;
 		GameManager.Instance.LoadSinglePlayerQualifyingEventTutorial();
 	}
     #endregion

@@ -29,14 +29,14 @@ public class TutorialsMenu : AbstractMenuClass
 	private void btTimingEventTutorial_MouseClick(object sender, Bitverse.Unity.Gui.MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 0;
+		GameManager.Instance.SelectedTutorial = (int)TimingTutorials.Complete;
 		GameManager.Instance.LoadSinglePlayerTimingEventTutorial();
 	}
 	
 	private void btQualifyingEventTutorial_MouseClick(object sender, Bitverse.Unity.Gui.MouseEventArgs e)
 	{
 		window.enabled = false;
-		GameManager.Instance.SelectedTutorial = 0;
+		GameManager.Instance.SelectedTutorial = (int)QualifyingTutorials.Complete;
 		GameManager.Instance.LoadSinglePlayerQualifyingEventTutorial();
 	}
 
