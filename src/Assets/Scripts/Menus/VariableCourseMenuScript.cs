@@ -44,7 +44,7 @@ public class VariableCourseMenuScript : AbstractMenuClass
 		}
 		else
 		{
-			GameManager.Instance.SinglePlayerSetVariation(UnityEngine.Random.Range(1, 28));
+			GameManager.Instance.SinglePlayerSetVariation(UnityEngine.Random.Range(1, GameManager.TIMING_EVENTS_VARIATIONS));
 		}
 		GameManager.Instance.LoadSinglePlayerTimingEventGame();
 	}

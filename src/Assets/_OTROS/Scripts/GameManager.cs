@@ -113,8 +113,8 @@ public class GameManager
     {
         this.storageManager = new StorageManager();
         this.initializeSinglePlayerCourseVariations();
-        this.matchMoveDirections = new MatchMoveDirections[2];
-		this.gameConfigurations = new GameConfiguration[2];
+        this.matchMoveDirections = new MatchMoveDirections[MAX_PLAYERS];
+		this.gameConfigurations = new GameConfiguration[MAX_PLAYERS];
         this.LoadGameConfiguration(_configurationFile, 1);
 
         if (this.storageManager.FileExists("highscores", "highscores"))
@@ -736,7 +736,7 @@ public class GameManager
         for (int i = 0; i < ret.Length; i++)
         {
             //Quitamos la carpeta con su barra y la extensión del xml
-            ret[i] = ret[i].Substring("profiles".Length + 1, (ret[i].Length - 5) - ("profiles".Length+1)); 
+            ret[i] = ret[i].Substring("profiles".Length + 1, (ret[i].Length - StorageManager.EXTENSION.Length) - ("profiles".Length+1)); 
         }
 
         return ret;
