@@ -65,7 +65,7 @@ public class OneButtonAnalogicUI : OneButtonUI {
 				
 				if(nextSquareAngle - directionArrow.RotationAngle < ClampError){
 					squareAngle = true;
-					directionArrow.RotationAngle = (float)nextSquareAngle;
+					directionArrow.RotationAngle = nextSquareAngle;
 					nextSquareAngle += 90;
 					if(nextSquareAngle > 360){
 						nextSquareAngle = 90;

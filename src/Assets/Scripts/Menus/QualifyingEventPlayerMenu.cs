@@ -89,7 +89,7 @@ public class QualifyingEventPlayerMenu : AbstractMenuClass
 			
 			if(dirs[i] != "Guest")
 			{
-				ls.Model.Add(dirs[i] as object);
+				ls.Model.Add(dirs[i]);
 			}
 		}
 		if(ls.Model.Count > 0)
