@@ -54,44 +54,44 @@ public class DelimiterSlalomPlane : MonoBehaviour
 
 	protected bool inBounds(ref Vector3 point, float evaluation)
 	{
-		Vector3 normal;
+		Vector3 projected;
 		if (evaluation > 0f)
 		{
-			normal = point - this.plane.LPlane.Normal * evaluation;
+			projected = point - this.plane.LPlane.Normal * evaluation;
 		}
 		else if (evaluation < 0f)
 		{
-			normal = point + this.plane.LPlane.Normal * evaluation;
+			projected = point + this.plane.LPlane.Normal * evaluation;
 		}
 		else
 		{
-			normal = point;
+			projected = point;
 		}
-		normal -= this.topleft;
-		float num = Vector3.Dot(normal, this.top);
-		float num2 = Vector3.Dot(normal, this.left);
-		return num >= 0f && num2 >= 0f && num <= this.top.sqrMagnitude && num2 <= this.left.sqrMagnitude;
+		projected -= this.topleft;
+		float alongTop = Vector3.Dot(projected, this.top);
+		float alongLeft = Vector3.Dot(projected, this.left);
+		return alongTop >= 0f && alongLeft >= 0f && alongTop <= this.top.sqrMagnitude && alongLeft <= this.left.sqrMagnitude;
 	}
 
 	protected bool inBounds(Vector3 point, float evaluation)
 	{
-		Vector3 normal;
+		Vector3 projected;
 		if (evaluation > 0f)
 		{
-			normal = point - this.plane.LPlane.Normal * evaluation;
+			projected = point - this.plane.LPlane.Normal * evaluation;
 		}
 		else if (evaluation < 0f)
 		{
-			normal = point + this.plane.LPlane.Normal * evaluation;
+			projected = point + this.plane.LPlane.Normal * evaluation;
 		}
 		else
 		{
-			normal = point;
+			projected = point;
 		}
-		normal -= this.topleft;
-		float num = Vector3.Dot(normal, this.top);
-		float num2 = Vector3.Dot(normal, this.left);
-		return num >= 0f && num2 >= 0f && num <= this.top.sqrMagnitude && num2 <= this.left.sqrMagnitude;
+		projected -= this.topleft;
+		float alongTop = Vector3.Dot(projected, this.top);
+		float alongLeft = Vector3.Dot(projected, this.left);
+		return alongTop >= 0f && alongLeft >= 0f && alongTop <= this.top.sqrMagnitude && alongLeft <= this.left.sqrMagnitude;
 	}
 
 	protected void createBoundingRectangle()

@@ -186,14 +186,14 @@ public class WheelchairMenu : AbstractMenuClass
 
 	private void changeCompetitor()
 	{
-		int num = (int)this.tempProfile.Sex * Enum.GetNames(typeof(WheelchairTypes)).Length + (int)this.tempProfile.WheelchairType;
-		if (num != this.currentCompetitorIndex)
+		int competitorIndex = (int)this.tempProfile.Sex * Enum.GetNames(typeof(WheelchairTypes)).Length + (int)this.tempProfile.WheelchairType;
+		if (competitorIndex != this.currentCompetitorIndex)
 		{
 			if (this.currentCompetitorIndex >= 0)
 			{
 				this.Competitors[this.currentCompetitorIndex].SetActiveRecursively(false);
 			}
-			this.currentCompetitorIndex = num;
+			this.currentCompetitorIndex = competitorIndex;
 			this.Competitors[this.currentCompetitorIndex].SetActiveRecursively(true);
 		}
 	}
