@@ -7,7 +7,7 @@ public class NavigationTest : MonoBehaviour
 
 	public SlalomSteeringBehavioursComponent behaviours;
 
-	Navigator ncomp;
+	Navigator navigator;
 	SlalomPath path;
 	Wheelchair chair;
 
@@ -15,12 +15,12 @@ public class NavigationTest : MonoBehaviour
 
 	void Start() 
 	{
-		ncomp = GetComponent<Navigator>();
+		navigator = GetComponent<Navigator>();
 
-		if (Target && ncomp)
+		if (Target && navigator)
 		{
 			bool found;
-			path = ncomp.GetPath(gameObject, Target.gameObject, out found);
+			path = navigator.GetPath(gameObject, Target.gameObject, out found);
 			if (found)
 			{
 				for (int i = 0; i < path.Connections; i++)

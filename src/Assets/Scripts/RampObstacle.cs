@@ -72,12 +72,12 @@ public class RampObstacle : BaseObstacleObject
         massCenterPosition.y = 0.0f;
 
         bool isInside = true;
-        bool eval = false;
+        bool inBounds = false;
 
         // Check all planes. All the evaluations have to be negatives
         for (int i = 0; i < AscendingPartPlanes.Count; i++)
         {
-            if (AscendingPartPlanes[i].Evaluate(massCenterPosition, out eval) > 0.0f || !eval)
+            if (AscendingPartPlanes[i].Evaluate(massCenterPosition, out inBounds) > 0.0f || !inBounds)
             {
                 isInside = false;
                 break;
@@ -89,7 +89,7 @@ public class RampObstacle : BaseObstacleObject
             isInside = true;
             for (int i = 0; i < CentralPartPlanes.Count; i++)
             {
-                if (CentralPartPlanes[i].Evaluate(massCenterPosition, out eval) > 0.0f || !eval)
+                if (CentralPartPlanes[i].Evaluate(massCenterPosition, out inBounds) > 0.0f || !inBounds)
                 {
                     isInside = false;
                     break;
@@ -102,7 +102,7 @@ public class RampObstacle : BaseObstacleObject
             isInside = true;
             for (int i = 0; i < DescendingPartPlanes.Count; i++)
             {
-                if (DescendingPartPlanes[i].Evaluate(massCenterPosition, out eval) > 0.0f || !eval)
+                if (DescendingPartPlanes[i].Evaluate(massCenterPosition, out inBounds) > 0.0f || !inBounds)
                 {
                     isInside = false;
                     break;
@@ -223,20 +223,20 @@ public class RampObstacle : BaseObstacleObject
                 break;
             case RampObstaclesStates.CentralPart:
                 {
-                    float evaluationOne = AscendingPartFinish.Evaluate(massCenterPosition);
-                    float evaluationTwo = CentralPartFinish.Evaluate(massCenterPosition);
+                    float ascendingFinishEvaluation = AscendingPartFinish.Evaluate(massCenterPosition);
+                    float centralFinishEvaluation = CentralPartFinish.Evaluate(massCenterPosition);
 
                     // Check if the wheelchair is still in ascending part
-                    if (evaluationOne < 0.0f)
+                    if (ascendingFinishEvaluation < 0.0f)
                     {
-                        currentRampPartValue = evaluationOne;
+                        currentRampPartValue = ascendingFinishEvaluation;
                         print("The player has returned to the ascending part");
                         rampPart = RampObstaclesStates.AscendingPart;
                     }
                     // Check if the wheelchair is descending
-                    else if (evaluationTwo > 0.0f)
+                    else if (centralFinishEvaluation > 0.0f)
                     {
-                        currentRampPartValue = evaluationTwo;
+                        currentRampPartValue = centralFinishEvaluation;
                         print("Starting the descent");
                         rampPart = RampObstaclesStates.DescendingPart;
                     }
