@@ -46,8 +46,8 @@ public class VideoMenu : AbstractMenuClass
 
 	private void btAccept_MouseClick(object sender, MouseEventArgs e)
 	{
-		GameManager.Instance.GameConfiguration.Brightness = (float)Math.Round((double)this.sliderBrightness.Value, 1);
-		GameManager.Instance.GameConfiguration.Contrast = (float)Math.Round((double)this.sliderContrast.Value, 1);
+		GameManager.Instance.GameConfiguration.Brightness = (float)Math.Round(this.sliderBrightness.Value, 1);
+		GameManager.Instance.GameConfiguration.Contrast = (float)Math.Round(this.sliderContrast.Value, 1);
 		GameManager.Instance.SaveGameConfiguration();
 		this.CameraTarget.Brightness = 0f;
 		this.CameraTarget.Contrast = 1f;
@@ -68,14 +68,14 @@ public class VideoMenu : AbstractMenuClass
 
 	private void sliderBrightness_ValueChanged(object sender, ValueChangedEventArgs e)
 	{
-		this.lbBrightnessValue.Text = Math.Round((double)this.sliderBrightness.Value, 1).ToString();
-		this.CameraTarget.Brightness = (float)Math.Round((double)this.sliderBrightness.Value, 1);
+		this.lbBrightnessValue.Text = Math.Round(this.sliderBrightness.Value, 1).ToString();
+		this.CameraTarget.Brightness = (float)Math.Round(this.sliderBrightness.Value, 1);
 	}
 
 	private void sliderContrast_ValueChanged(object sender, ValueChangedEventArgs e)
 	{
-		this.lbContrastValue.Text = Math.Round((double)this.sliderContrast.Value, 1).ToString();
-		this.CameraTarget.Contrast = (float)Math.Round((double)this.sliderContrast.Value, 1);
+		this.lbContrastValue.Text = Math.Round(this.sliderContrast.Value, 1).ToString();
+		this.CameraTarget.Contrast = (float)Math.Round(this.sliderContrast.Value, 1);
 	}
 
 	protected override void LocalizeControls()
