@@ -62,8 +62,8 @@ public class VideoMenu : AbstractMenuClass
 
 	private void btReset_MouseClick(object sender, MouseEventArgs e)
 	{
-		this.sliderBrightness.Value = 0f;
-		this.sliderContrast.Value = 1f;
+		this.sliderBrightness.Value = GameConfiguration.DEFAULT_BRIGHTNESS;
+		this.sliderContrast.Value = GameConfiguration.DEFAULT_CONTRAST;
 	}
 
 	private void sliderBrightness_ValueChanged(object sender, ValueChangedEventArgs e)
