@@ -46,8 +46,8 @@ public class VideoMenu : AbstractMenuClass
 
 	private void btAccept_MouseClick(object sender, MouseEventArgs e)
 	{
-		GameManager.Instance.GameConfiguration.Brightness = (float)Math.Round((double)this.sliderBrightness.Value, 1);
-		GameManager.Instance.GameConfiguration.Contrast = (float)Math.Round((double)this.sliderContrast.Value, 1);
+		GameManager.Instance.GameConfiguration.Brightness = (float)Math.Round(this.sliderBrightness.Value, 1);
+		GameManager.Instance.GameConfiguration.Contrast = (float)Math.Round(this.sliderContrast.Value, 1);
 		GameManager.Instance.SaveGameConfiguration();
 		this.CameraTarget.Brightness = 0f;
 		this.CameraTarget.Contrast = 1f;
@@ -62,20 +62,20 @@ public class VideoMenu : AbstractMenuClass
 
 	private void btReset_MouseClick(object sender, MouseEventArgs e)
 	{
-		this.sliderBrightness.Value = 0f;
-		this.sliderContrast.Value = 1f;
+		this.sliderBrightness.Value = GameConfiguration.DEFAULT_BRIGHTNESS;
+		this.sliderContrast.Value = GameConfiguration.DEFAULT_CONTRAST;
 	}
 
 	private void sliderBrightness_ValueChanged(object sender, ValueChangedEventArgs e)
 	{
-		this.lbBrightnessValue.Text = Math.Round((double)this.sliderBrightness.Value, 1).ToString();
-		this.CameraTarget.Brightness = (float)Math.Round((double)this.sliderBrightness.Value, 1);
+		this.lbBrightnessValue.Text = Math.Round(this.sliderBrightness.Value, 1).ToString();
+		this.CameraTarget.Brightness = (float)Math.Round(this.sliderBrightness.Value, 1);
 	}
 
 	private void sliderContrast_ValueChanged(object sender, ValueChangedEventArgs e)
 	{
-		this.lbContrastValue.Text = Math.Round((double)this.sliderContrast.Value, 1).ToString();
-		this.CameraTarget.Contrast = (float)Math.Round((double)this.sliderContrast.Value, 1);
+		this.lbContrastValue.Text = Math.Round(this.sliderContrast.Value, 1).ToString();
+		this.CameraTarget.Contrast = (float)Math.Round(this.sliderContrast.Value, 1);
 	}
 
 	protected override void LocalizeControls()
