@@ -1,5 +1,5 @@
 /// <summary>
-/// UBehave
+/// Behave
 /// Unity asset for staring with the behaviour trees
 /// </summary>
 /// 
