@@ -81,13 +81,13 @@ public class AIManager : MonoBehaviour
     public Waypoint NearestWayPoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++) {
-			aux = waypoints [tmpwp].Distance (obj);
-			if (aux < minDist) {
-				minDist = aux;
-				nearest = tmpwp;
+		for (int i = 0; i < waypoints.Count; i++) {
+			distance = waypoints [i].Distance (obj);
+			if (distance < minDist) {
+				minDist = distance;
+				nearest = i;
 			}
 		}
 

@@ -129,13 +129,13 @@ public class AIWorld
     public Waypoint NearestWaypoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++) {
-			aux = waypoints [tmpwp].Distance (obj);
-			if (aux < minDist) {
-				minDist = aux;
-				nearest = tmpwp;
+		for (int i = 0; i < waypoints.Count; i++) {
+			distance = waypoints [i].Distance (obj);
+			if (distance < minDist) {
+				minDist = distance;
+				nearest = i;
 			}
 		}
 
@@ -168,17 +168,17 @@ public class AIWorld
     public Waypoint NearestForwardWaypoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
+		for (int i = 0; i < waypoints.Count; i++)
         {
-            if(obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z > 0)
+            if(obj.transform.InverseTransformPoint(waypoints[i].transform.position).z > 0)
             {
-                aux = waypoints[tmpwp].Distance(obj);
-                if (aux < minDist)
+                distance = waypoints[i].Distance(obj);
+                if (distance < minDist)
                 {
-                    minDist = aux;
-                    nearest = tmpwp;
+                    minDist = distance;
+                    nearest = i;
                 }
             }			
 		}
@@ -192,17 +192,17 @@ public class AIWorld
     public Waypoint NearestBackwardWaypoint(GameObject obj)
     {
         float minDist = float.MaxValue;
-        float aux;
+        float distance;
         int nearest = -1;
-        for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
+        for (int i = 0; i < waypoints.Count; i++)
         {
-            if (obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z < 0)
+            if (obj.transform.InverseTransformPoint(waypoints[i].transform.position).z < 0)
             {
-                aux = waypoints[tmpwp].Distance(obj);
-                if (aux < minDist)
+                distance = waypoints[i].Distance(obj);
+                if (distance < minDist)
                 {
-                    minDist = aux;
-                    nearest = tmpwp;
+                    minDist = distance;
+                    nearest = i;
                 }
             }
         }
