@@ -100,19 +100,19 @@ public class NavigationTest2 : MonoBehaviour
 		
 		float dot = Vector3.Dot(wheelchair.transform.forward, steeringForce.normalized);
 		
-		float angle = Vector3.Cross(wheelchair.transform.forward, steeringForce.normalized).y;
+		float cross = Vector3.Cross(wheelchair.transform.forward, steeringForce.normalized).y;
 		
-		float alpha = Mathf.Atan2(angle, dot) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2(cross, dot) * Mathf.Rad2Deg;
 		
-		if (Mathf.Abs(alpha) > DirectionAngleError)
+		if (Mathf.Abs(angle) > DirectionAngleError)
 		{
 			
-			steer = (dot - 1) * -0.5f * Mathf.Sign(alpha);
+			steer = (dot - 1) * -0.5f * Mathf.Sign(angle);
 			
-			if (Mathf.Abs(alpha) > StopAngle)
+			if (Mathf.Abs(angle) > StopAngle)
 			{
 				throttle = 0.0f;
-				steer = Mathf.Sign(alpha);
+				steer = Mathf.Sign(angle);
 			}
 		}
 	}
@@ -123,22 +123,22 @@ public class NavigationTest2 : MonoBehaviour
 		
 		float dot = Vector3.Dot(steeringForce.normalized, wheelchair.transform.forward);
 		
-		float angle = Vector3.Cross(steeringForce.normalized, wheelchair.transform.forward).y;
+		float cross = Vector3.Cross(steeringForce.normalized, wheelchair.transform.forward).y;
 		
-		float alpha = Mathf.Atan2(angle, dot) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2(cross, dot) * Mathf.Rad2Deg;
 		
 		if (dot < Mathf.Cos(BackwardsAngle * Mathf.Deg2Rad))
 		{
 			if (dot > Mathf.Cos((180.0f - DirectionAngleError) * Mathf.Deg2Rad))
 			{
-				steer = (dot - 1) * -0.5f * Mathf.Sign(alpha);
+				steer = (dot - 1) * -0.5f * Mathf.Sign(angle);
 			} 
 			
 			throttle *= -1.0f;
 		}
 		else
 		{
-			steer = (dot + 1) * 0.5f * Mathf.Sign(alpha);
+			steer = (dot + 1) * 0.5f * Mathf.Sign(angle);
 			
 			throttle = 0.0f;
 		}
