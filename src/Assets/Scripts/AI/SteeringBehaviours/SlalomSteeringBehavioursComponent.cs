@@ -407,7 +407,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         obstacles = null;
 
         Vector3 brakingForce = Vector3.zero;
-        Vector3 steeringForceObjects = Vector3.zero;
+        Vector3 closestObstacleLocalPos = Vector3.zero;
         Vector3 localPosObstacle = Vector3.zero;
         float distance = float.MaxValue;
 
@@ -436,7 +436,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                     if (localPosObstacle.magnitude < distance)
                     {
                         closestObstacle = obstacles[i];
-                        steeringForceObjects = localPosObstacle;
+                        closestObstacleLocalPos = localPosObstacle;
                         distance = localPosObstacle.magnitude;
                     }
                 }
@@ -458,7 +458,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         obstacles = null;
 
         Vector3 brakingForce = Vector3.zero;
-        Vector3 steeringForceObjects = Vector3.zero;
+        Vector3 closestObstacleLocalPos = Vector3.zero;
         float distance = float.MaxValue;
 
         bool obstaclesIntersect = false;
@@ -482,7 +482,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 if (localPosObstacle.z >= 0f && localPosObstacle.magnitude < distance) 
                 {
                     closestObstacle = obstacles[i];
-                    steeringForceObjects = localPosObstacle;
+                    closestObstacleLocalPos = localPosObstacle;
                     distance = localPosObstacle.magnitude;
                 }
             }
@@ -491,9 +491,9 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
             {
                 Vector3 localPosBrakingForce = Vector3.zero;
 
-                float multiplier = 1f + (1f + vehicle.MaxForwardSpeed - steeringForceObjects.x) / (1f+vehicle.MaxForwardSpeed);
-                localPosBrakingForce.z = (closestObstacle.Size - steeringForceObjects.z) * BrakingWeight;
-                localPosBrakingForce.x = (closestObstacle.Size - steeringForceObjects.x) * multiplier;
+                float multiplier = 1f + (1f + vehicle.MaxForwardSpeed - closestObstacleLocalPos.x) / (1f+vehicle.MaxForwardSpeed);
+                localPosBrakingForce.z = (closestObstacle.Size - closestObstacleLocalPos.z) * BrakingWeight;
+                localPosBrakingForce.x = (closestObstacle.Size - closestObstacleLocalPos.x) * multiplier;
 
                 Vector3 steeringForce = transform.TransformDirection(localPosBrakingForce);
 
@@ -516,7 +516,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         obstacles = null;
 
         Vector3 brakingForce = Vector3.zero;
-        Vector3 steeringForceObjects = Vector3.zero;
+        Vector3 closestObstacleLocalPos = Vector3.zero;
         Vector3 localPosObstacle = Vector3.zero;
         float distance = float.MaxValue;
 
@@ -545,7 +545,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                     if (localPosObstacle.magnitude < distance)
                     {
                         closestObstacle = obstacles[i];
-                        steeringForceObjects = localPosObstacle;
+                        closestObstacleLocalPos = localPosObstacle;
                         distance = localPosObstacle.magnitude;
                     }
                 }
@@ -567,7 +567,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
         obstacles = null;
 
         Vector3 brakingForce = Vector3.zero;
-        Vector3 steeringForceObjects = Vector3.zero;
+        Vector3 closestObstacleLocalPos = Vector3.zero;
         float distance = float.MaxValue;
 
         bool obstaclesIntersect = false;
@@ -591,7 +591,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 if (localPosObstacle.z <= 0f && localPosObstacle.magnitude < distance)
                 {
                     closestObstacle = obstacles[i];
-                    steeringForceObjects = localPosObstacle;
+                    closestObstacleLocalPos = localPosObstacle;
                     distance = localPosObstacle.magnitude;
                 }
             }
@@ -600,9 +600,9 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
             {
                 Vector3 localPosBrakingForce = Vector3.zero;
 
-                float multiplier = 1f + (1f + vehicle.MaxForwardSpeed - steeringForceObjects.x) / (1f + vehicle.MaxForwardSpeed);
-                localPosBrakingForce.z = (closestObstacle.Size - steeringForceObjects.z) * BrakingWeight;
-                localPosBrakingForce.x = (closestObstacle.Size - steeringForceObjects.x) * multiplier;
+                float multiplier = 1f + (1f + vehicle.MaxForwardSpeed - closestObstacleLocalPos.x) / (1f + vehicle.MaxForwardSpeed);
+                localPosBrakingForce.z = (closestObstacle.Size - closestObstacleLocalPos.z) * BrakingWeight;
+                localPosBrakingForce.x = (closestObstacle.Size - closestObstacleLocalPos.x) * multiplier;
 
                 Vector3 steeringForce = transform.TransformDirection(localPosBrakingForce);
 
