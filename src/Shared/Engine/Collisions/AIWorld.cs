@@ -158,7 +158,7 @@ public class AIWorld
             case GameDifficultyType.Normal:
                 int randomIndex = UnityEngine.Random.Range(0, 5);
                 astarTree.SetSource(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint, true);
-                return (SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint), astarTree.GetPath())) as SlalomPath;
+                return SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint), astarTree.GetPath());
 
             default:
                 return (worstPath.Clone() as SlalomPath);
