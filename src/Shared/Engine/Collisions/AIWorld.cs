@@ -239,14 +239,12 @@ public class AIWorld
 
 		Vector3 intersectionPoint;
 		float depth;
-		AIRaycastResult res;
 
 		foreach (AIWall wall in walls) {
 			if (wall.Intersetcs (point, direction, length, out intersectionPoint, out depth)) {
 				if (depth <= 0.0f)
 					if (wall.InBounds (intersectionPoint)) {
-						res = new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true);
-						result.Add (res);
+						result.Add (new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true));
 					}
 			}
 		}

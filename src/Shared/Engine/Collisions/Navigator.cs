@@ -35,9 +35,7 @@ public class Navigator : MonoBehaviour
 		Waypoint wstart = NearestWaypoint (start);
 		Waypoint wend = NearestWaypoint (end);
 
-		SlalomPath wpath = GetPathDFS (wstart, wend, new List<Waypoint>(), out success);
-
-		return wpath;
+		return GetPathDFS (wstart, wend, new List<Waypoint>(), out success);
 	}
 
     //Obtiene el camino del start al end usando DFS

@@ -442,9 +442,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 }
             }
 
-            Vector3 steeringForce = transform.TransformDirection(brakingForce);
-
-            return steeringForce;
+            return transform.TransformDirection(brakingForce);
         }
         else
         {
@@ -495,9 +493,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 localPosBrakingForce.z = (closestObstacle.Size - closestObstacleLocalPos.z) * BrakingWeight;
                 localPosBrakingForce.x = (closestObstacle.Size - closestObstacleLocalPos.x) * multiplier;
 
-                Vector3 steeringForce = transform.TransformDirection(localPosBrakingForce);
-
-                return steeringForce;
+                return transform.TransformDirection(localPosBrakingForce);
             }
             else
             {
@@ -551,9 +547,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 }
             }
 
-            Vector3 steeringForce = transform.TransformDirection(brakingForce);
-
-            return steeringForce;
+            return transform.TransformDirection(brakingForce);
         }
         else
         {
@@ -604,9 +598,7 @@ public class SlalomSteeringBehavioursComponent : MonoBehaviour
                 localPosBrakingForce.z = (closestObstacle.Size - closestObstacleLocalPos.z) * BrakingWeight;
                 localPosBrakingForce.x = (closestObstacle.Size - closestObstacleLocalPos.x) * multiplier;
 
-                Vector3 steeringForce = transform.TransformDirection(localPosBrakingForce);
-
-                return steeringForce;
+                return transform.TransformDirection(localPosBrakingForce);
             }
             else
             {

@@ -182,8 +182,7 @@ public class SlalomPath : ICloneable {
 	}
 
 	public bool Combine( List<Connection> pathToCombine ) {
-		SlalomPath newPath = new SlalomPath( pathToCombine );
-		return this.Combine( newPath );
+		return this.Combine( new SlalomPath( pathToCombine ) );
 	}
 
     public override string ToString() {
@@ -195,7 +194,6 @@ public class SlalomPath : ICloneable {
 	}
 
 	public object Clone() {
-		SlalomPath newPath = new SlalomPath( waypoints, connections );
-		return newPath;
+		return new SlalomPath( waypoints, connections );
     }
 }

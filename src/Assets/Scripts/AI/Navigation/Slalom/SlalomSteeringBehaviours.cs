@@ -206,8 +206,7 @@ public class SlalomSteeringBehaviours {
 				float multiplier = 1.0f + (1.0f + vehicle.MaxForwardSpeed - obstacleLocalPos.z) / (1.0f + vehicle.MaxForwardSpeed);
 				localSteeringForce.z = -obstacleLocalPos.z * BrakingWeight;
 				localSteeringForce.x = (closestObstacle.Size - obstacleLocalPos.x) * multiplier;
-				Vector3 steeringForce = vehicle.transform.TransformDirection( localSteeringForce );
-				return steeringForce;
+				return vehicle.transform.TransformDirection( localSteeringForce );
 			}
         } else {
 			return Vector3.zero;
