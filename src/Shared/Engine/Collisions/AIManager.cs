@@ -70,12 +70,12 @@ public class AIManager : MonoBehaviour
 
     public bool IsMyObstacleChanged(BaseObstacleObject currentObstacle)
     {
-        return currentObstacle != matchControl.CurrentObstacle(2);
+        return currentObstacle != matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public BaseObstacleObject GetMyCurrentObstacle()
     {
-        return matchControl.CurrentObstacle(2);
+        return matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public Waypoint NearestWayPoint(GameObject obj)

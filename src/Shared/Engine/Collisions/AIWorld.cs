@@ -89,16 +89,16 @@ public class AIWorld
 
         matchControl = UnityEngine.Object.FindObjectOfType(typeof(QualifyingMatchControl)) as QualifyingMatchControl;
         
-        minimumTree = new DijkstraSearchAlgorithm<MinimumSearchComparer>(matchControl.GetObstacle(2, 0).StartObstacleWaypoint, waypoints);
+        minimumTree = new DijkstraSearchAlgorithm<MinimumSearchComparer>(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 0).StartObstacleWaypoint, waypoints);
         minimumTree.Search();
-        bestPath = minimumTree.GetPath(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint);
+        bestPath = minimumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint);
         Debug.Log(bestPath.ToString());
 
-        maximumTree = new DijkstraSearchAlgorithm<MaximumSearchComparer>(matchControl.GetObstacle(2, 0).StartObstacleWaypoint, waypoints);
+        maximumTree = new DijkstraSearchAlgorithm<MaximumSearchComparer>(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 0).StartObstacleWaypoint, waypoints);
         maximumTree.Search();
-        worstPath = maximumTree.GetPath(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint);
+        worstPath = maximumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint);
         Debug.Log(worstPath.ToString());
-        astarTree.SetDestination(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint, false);
+        astarTree.SetDestination(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint, false);
     }
 
     public bool IsDoingObstacle()
@@ -118,12 +118,12 @@ public class AIWorld
 
     public bool IsMyObstacleChanged(BaseObstacleObject currentObstacle)
     {
-        return currentObstacle != matchControl.CurrentObstacle(2);
+        return currentObstacle != matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public BaseObstacleObject GetMyCurrentObstacle()
     {
-        return matchControl.CurrentObstacle(2);
+        return matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public Waypoint NearestWaypoint(GameObject obj)
@@ -157,8 +157,8 @@ public class AIWorld
 
             case GameDifficultyType.Normal:
                 int randomIndex = UnityEngine.Random.Range(0, 5);
-                astarTree.SetSource(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint, true);
-                return SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint), astarTree.GetPath());
+                astarTree.SetSource(matchControl.GetObstacle(PlayerConstants.PLAYER_2, randomIndex).StartObstacleWaypoint, true);
+                return SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, randomIndex).StartObstacleWaypoint), astarTree.GetPath());
 
             default:
                 return (worstPath.Clone() as SlalomPath);
