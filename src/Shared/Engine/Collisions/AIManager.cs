@@ -70,24 +70,24 @@ public class AIManager : MonoBehaviour
 
     public bool IsMyObstacleChanged(BaseObstacleObject currentObstacle)
     {
-        return currentObstacle != matchControl.CurrentObstacle(2);
+        return currentObstacle != matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public BaseObstacleObject GetMyCurrentObstacle()
     {
-        return matchControl.CurrentObstacle(2);
+        return matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public Waypoint NearestWayPoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++) {
-			aux = waypoints [tmpwp].Distance (obj);
-			if (aux < minDist) {
-				minDist = aux;
-				nearest = tmpwp;
+		for (int i = 0; i < waypoints.Count; i++) {
+			distance = waypoints [i].Distance (obj);
+			if (distance < minDist) {
+				minDist = distance;
+				nearest = i;
 			}
 		}
 
@@ -122,14 +122,12 @@ public class AIManager : MonoBehaviour
 
 		Vector3 intersectionPoint;
 		float depth;
-		AIRaycastResult res;
 
 		foreach (AIWall wall in walls) {
 			if (wall.Intersetcs (point, direction, length, out intersectionPoint, out depth)) {
 				if (depth <= 0.0f)
 					if (wall.InBounds (intersectionPoint)) {
-						res = new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true);
-						result.Add (res);
+						result.Add (new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true));
 					}
 			}
 		}

@@ -89,16 +89,16 @@ public class AIWorld
 
         matchControl = UnityEngine.Object.FindObjectOfType(typeof(QualifyingMatchControl)) as QualifyingMatchControl;
         
-        minimumTree = new DijkstraSearchAlgorithm<MinimumSearchComparer>(matchControl.GetObstacle(2, 0).StartObstacleWaypoint, waypoints);
+        minimumTree = new DijkstraSearchAlgorithm<MinimumSearchComparer>(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 0).StartObstacleWaypoint, waypoints);
         minimumTree.Search();
-        bestPath = minimumTree.GetPath(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint);
+        bestPath = minimumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint);
         Debug.Log(bestPath.ToString());
 
-        maximumTree = new DijkstraSearchAlgorithm<MaximumSearchComparer>(matchControl.GetObstacle(2, 0).StartObstacleWaypoint, waypoints);
+        maximumTree = new DijkstraSearchAlgorithm<MaximumSearchComparer>(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 0).StartObstacleWaypoint, waypoints);
         maximumTree.Search();
-        worstPath = maximumTree.GetPath(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint);
+        worstPath = maximumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint);
         Debug.Log(worstPath.ToString());
-        astarTree.SetDestination(matchControl.GetObstacle(2, 5).FinishObstacleWaypoint, false);
+        astarTree.SetDestination(matchControl.GetObstacle(PlayerConstants.PLAYER_2, 5).FinishObstacleWaypoint, false);
     }
 
     public bool IsDoingObstacle()
@@ -118,24 +118,24 @@ public class AIWorld
 
     public bool IsMyObstacleChanged(BaseObstacleObject currentObstacle)
     {
-        return currentObstacle != matchControl.CurrentObstacle(2);
+        return currentObstacle != matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public BaseObstacleObject GetMyCurrentObstacle()
     {
-        return matchControl.CurrentObstacle(2);
+        return matchControl.CurrentObstacle(PlayerConstants.PLAYER_2);
     }
 
     public Waypoint NearestWaypoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++) {
-			aux = waypoints [tmpwp].Distance (obj);
-			if (aux < minDist) {
-				minDist = aux;
-				nearest = tmpwp;
+		for (int i = 0; i < waypoints.Count; i++) {
+			distance = waypoints [i].Distance (obj);
+			if (distance < minDist) {
+				minDist = distance;
+				nearest = i;
 			}
 		}
 
@@ -157,8 +157,8 @@ public class AIWorld
 
             case GameDifficultyType.Normal:
                 int randomIndex = UnityEngine.Random.Range(0, 5);
-                astarTree.SetSource(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint, true);
-                return (SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(2, randomIndex).StartObstacleWaypoint), astarTree.GetPath())) as SlalomPath;
+                astarTree.SetSource(matchControl.GetObstacle(PlayerConstants.PLAYER_2, randomIndex).StartObstacleWaypoint, true);
+                return SlalomPath.Combine(maximumTree.GetPath(matchControl.GetObstacle(PlayerConstants.PLAYER_2, randomIndex).StartObstacleWaypoint), astarTree.GetPath());
 
             default:
                 return (worstPath.Clone() as SlalomPath);
@@ -168,17 +168,17 @@ public class AIWorld
     public Waypoint NearestForwardWaypoint(GameObject obj)
 	{
 		float minDist = float.MaxValue;
-		float aux;
+		float distance;
 		int nearest = -1;
-		for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
+		for (int i = 0; i < waypoints.Count; i++)
         {
-            if(obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z > 0)
+            if(obj.transform.InverseTransformPoint(waypoints[i].transform.position).z > 0)
             {
-                aux = waypoints[tmpwp].Distance(obj);
-                if (aux < minDist)
+                distance = waypoints[i].Distance(obj);
+                if (distance < minDist)
                 {
-                    minDist = aux;
-                    nearest = tmpwp;
+                    minDist = distance;
+                    nearest = i;
                 }
             }			
 		}
@@ -192,17 +192,17 @@ public class AIWorld
     public Waypoint NearestBackwardWaypoint(GameObject obj)
     {
         float minDist = float.MaxValue;
-        float aux;
+        float distance;
         int nearest = -1;
-        for (int tmpwp = 0; tmpwp < waypoints.Count; tmpwp++)
+        for (int i = 0; i < waypoints.Count; i++)
         {
-            if (obj.transform.InverseTransformPoint(waypoints[tmpwp].transform.position).z < 0)
+            if (obj.transform.InverseTransformPoint(waypoints[i].transform.position).z < 0)
             {
-                aux = waypoints[tmpwp].Distance(obj);
-                if (aux < minDist)
+                distance = waypoints[i].Distance(obj);
+                if (distance < minDist)
                 {
-                    minDist = aux;
-                    nearest = tmpwp;
+                    minDist = distance;
+                    nearest = i;
                 }
             }
         }
@@ -239,14 +239,12 @@ public class AIWorld
 
 		Vector3 intersectionPoint;
 		float depth;
-		AIRaycastResult res;
 
 		foreach (AIWall wall in walls) {
 			if (wall.Intersetcs (point, direction, length, out intersectionPoint, out depth)) {
 				if (depth <= 0.0f)
 					if (wall.InBounds (intersectionPoint)) {
-						res = new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true);
-						result.Add (res);
+						result.Add (new AIRaycastResult (wall, depth, point, point + direction * length, intersectionPoint, true));
 					}
 			}
 		}
