@@ -695,24 +695,24 @@ public class QualifyingMatchControl : MatchControl
                 if (actualObstacleIndexes[obstacleObject.PlayerController.PlayerIndex - 1] >= this.coursesObstacles[obstacleObject.PlayerController.PlayerIndex - 1].Length)
                 {
                     this.changeCompetitorState(PlayerMatchStates.Finished, obstacleObject.PlayerController.PlayerIndex);
-                    bool other = false;
+                    bool otherPlayerFinished = false;
                     switch (obstacleObject.PlayerController.PlayerIndex)
                     {
                         case 1:
                             if (this.competitorsCurrentMatchState[1] == PlayerMatchStates.Finished)
                             {
-                                other = true;
+                                otherPlayerFinished = true;
                             }
                             break;
                         case 2:
                             if (this.competitorsCurrentMatchState[0] == PlayerMatchStates.Finished)
                             {
-                                other = true;
+                                otherPlayerFinished = true;
                             }
                             break;
                     }
 
-                    if (!other)
+                    if (!otherPlayerFinished)
                     {
                         this.PlayerWin(obstacleObject.PlayerController.PlayerIndex, GameManager.Instance.GetLocalizedText("FIRST_TO_ARRIVE"));
                     }

@@ -75,30 +75,30 @@ public class SinglePlayerMatchControl : MatchControl
 
     private void initializeVariation()
     {
-        int[] obstacleIndex;
-        int[] changeCoursePart;
+        int[] swaps;
+        int[] course;
         RampObstacleD2 d2Ramp = FindObjectOfType(typeof (RampObstacleD2)) as RampObstacleD2;
         RampObstacle ramp = FindObjectOfType(typeof (RampObstacle)) as RampObstacle;
 
-        if (GameManager.Instance.GetSinglePlayerCourseSelected(out changeCoursePart, out obstacleIndex) > 0)
+        if (GameManager.Instance.GetSinglePlayerCourseSelected(out course, out swaps) > 0)
         {
-            GameObject tempObj = null;
-            GameObject tempObj2 = null;
+            GameObject firstObstacle = null;
+            GameObject secondObstacle = null;
 
-            for (int j = 0; j < obstacleIndex.Length; j += 2)
+            for (int j = 0; j < swaps.Length; j += 2)
             {
-                tempObj = Obstacles[obstacleIndex[j]];
-                tempObj.active = false;
-                tempObj2 = Obstacles[obstacleIndex[j + 1]];
-                tempObj2.active = false;
-                Obstacles[obstacleIndex[j]] = Obstacles[obstacleIndex[j + 1]];
-                Obstacles[obstacleIndex[j + 1]] = tempObj;
-                tempObj.active = true;
-                tempObj2.active = true;
+                firstObstacle = Obstacles[swaps[j]];
+                firstObstacle.active = false;
+                secondObstacle = Obstacles[swaps[j + 1]];
+                secondObstacle.active = false;
+                Obstacles[swaps[j]] = Obstacles[swaps[j + 1]];
+                Obstacles[swaps[j + 1]] = firstObstacle;
+                firstObstacle.active = true;
+                secondObstacle.active = true;
             }
         }
 
-        for (int i = 0; i < changeCoursePart.Length; i++)
+        for (int i = 0; i < course.Length; i++)
         {
             if (Obstacles[i] == ramp.gameObject || Obstacles[i] == d2Ramp.gameObject)
             {
