@@ -33,7 +33,7 @@ public class FinishWindowScriptWithScores : FinishWindowScript
                 lbScores[i].Visible = true;
                 lbScores[i].Text = highScores[i].TimeString;
 
-                if ((object)highScores[i] == (object)GameManager.Instance.HighScores.LastAdded)
+                if (highScores[i] == GameManager.Instance.HighScores.LastAdded)
                 {
                     lbNames[i].Color = Color.green;
                     lbScores[i].Color = Color.green;

@@ -880,7 +880,7 @@ public class QualifyingMatchControl : MatchControl
 
     public override void RestartMatch()
     {
-        if (((int)this.currentMatchState) != (int)QualifyingMatchStates.Introducing)
+        if (this.currentMatchState != QualifyingMatchStates.Introducing)
         {
             ((QualifyingMatchGameInfo)this.gameInfo).HideInGameWindows();
             this.ChangeMatchState(QualifyingMatchStates.Starting);

@@ -446,7 +446,7 @@ public class TutorialInfoGUIScript : MonoBehaviour
     public void ShowPenalization( int penalizationTime, float showingTime, PenaltyFlagColor flagColor )
     {
         isBeingPenalized = true;
-        penalizationAccumulated = (float)penalizationTime;
+        penalizationAccumulated = penalizationTime;
 
         this.penalizationTime = showingTime;
         
@@ -473,7 +473,7 @@ public class TutorialInfoGUIScript : MonoBehaviour
     public void ShowPenalization( int penalizationTime, PenaltyFlagColor flagColor )
     {
         isBeingPenalized = true;
-        penalizationAccumulated = (float)penalizationTime;
+        penalizationAccumulated = penalizationTime;
 
         this.penalizationTime = PenalizationShowedTime;      
 
