@@ -49,7 +49,7 @@ public class QualifyingMatchControl : MatchControl
     }
     #endregion
 
-    private WheelchairController[] currentCompetitors = new WheelchairController[2];
+    private WheelchairController[] currentCompetitors = new WheelchairController[GameManager.MAX_PLAYERS];
     
     private AIWorld aiworld;
 
@@ -60,11 +60,11 @@ public class QualifyingMatchControl : MatchControl
     private Rect fullScreen = new Rect(0, 0, 1.0f, 1.0f);
 
     public int CoundownTime = 3;
-    private PlayerMatchStates[] competitorsCurrentMatchState = new PlayerMatchStates[2];
+    private PlayerMatchStates[] competitorsCurrentMatchState = new PlayerMatchStates[GameManager.MAX_PLAYERS];
     private bool countdownStarted;
 
-    private bool[] inputPressed = new bool[2];
-    private InputReader[] playersInputReader = new InputReader[2];
+    private bool[] inputPressed = new bool[GameManager.MAX_PLAYERS];
+    private InputReader[] playersInputReader = new InputReader[GameManager.MAX_PLAYERS];
 
     protected override void Awake()
     {
