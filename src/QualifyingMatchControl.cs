@@ -49,7 +49,7 @@ public class QualifyingMatchControl : MatchControl
     }
     #endregion
 
-    private WheelchairController[] currentCompetitors = new WheelchairController[2];
+    private WheelchairController[] currentCompetitors = new WheelchairController[GameManager.MAX_PLAYERS];
     
     private AIWorld aiworld;
 
@@ -60,11 +60,11 @@ public class QualifyingMatchControl : MatchControl
     private Rect fullScreen = new Rect(0, 0, 1.0f, 1.0f);
 
     public int CoundownTime = 3;
-    private PlayerMatchStates[] competitorsCurrentMatchState = new PlayerMatchStates[2];
+    private PlayerMatchStates[] competitorsCurrentMatchState = new PlayerMatchStates[GameManager.MAX_PLAYERS];
     private bool countdownStarted;
 
-    private bool[] inputPressed = new bool[2];
-    private InputReader[] playersInputReader = new InputReader[2];
+    private bool[] inputPressed = new bool[GameManager.MAX_PLAYERS];
+    private InputReader[] playersInputReader = new InputReader[GameManager.MAX_PLAYERS];
 
     protected override void Awake()
     {
@@ -695,24 +695,24 @@ public class QualifyingMatchControl : MatchControl
                 if (actualObstacleIndexes[obstacleObject.PlayerController.PlayerIndex - 1] >= this.coursesObstacles[obstacleObject.PlayerController.PlayerIndex - 1].Length)
                 {
                     this.changeCompetitorState(PlayerMatchStates.Finished, obstacleObject.PlayerController.PlayerIndex);
-                    bool other = false;
+                    bool otherPlayerFinished = false;
                     switch (obstacleObject.PlayerController.PlayerIndex)
                     {
                         case 1:
                             if (this.competitorsCurrentMatchState[1] == PlayerMatchStates.Finished)
                             {
-                                other = true;
+                                otherPlayerFinished = true;
                             }
                             break;
                         case 2:
                             if (this.competitorsCurrentMatchState[0] == PlayerMatchStates.Finished)
                             {
-                                other = true;
+                                otherPlayerFinished = true;
                             }
                             break;
                     }
 
-                    if (!other)
+                    if (!otherPlayerFinished)
                     {
                         this.PlayerWin(obstacleObject.PlayerController.PlayerIndex, GameManager.Instance.GetLocalizedText("FIRST_TO_ARRIVE"));
                     }
@@ -880,7 +880,7 @@ public class QualifyingMatchControl : MatchControl
 
     public override void RestartMatch()
     {
-        if (((int)this.currentMatchState) != (int)QualifyingMatchStates.Introducing)
+        if (this.currentMatchState != QualifyingMatchStates.Introducing)
         {
             ((QualifyingMatchGameInfo)this.gameInfo).HideInGameWindows();
             this.ChangeMatchState(QualifyingMatchStates.Starting);
